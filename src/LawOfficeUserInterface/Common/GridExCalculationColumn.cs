@@ -1,0 +1,241 @@
+using System;
+using Janus.Windows.GridEX;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using TORMETO.Framework.Windows.Forms.Helper;
+using TORMETO.Framework.Windows.Forms;
+
+
+namespace LawOfficeUserInterface.Common
+{
+  /// <summary>
+  /// Column whose value is computed from the cells ColumnLeftKey and ColumnRightKey with Operator,
+  /// rounded to its own decimal size.
+  /// </summary>
+  public class GridExCalculationColumn : GridExColumnFormatNumber, IGridEXColumnFormat
+  {
+    string _columnLeftKey;
+    /// <summary>
+    /// Coluna Primaria de ralno com a coluna calcular
+    /// </summary>
+    public string ColumnLeftKey { get { return _columnLeftKey; } set { _columnLeftKey = value; } }
+
+    string _columnRightKey;
+    /// <summary>
+    /// Coluna Secundaria de ralno com a coluna calcular
+    /// </summary>
+    public string ColumnRightKey { get { return _columnRightKey; } set { _columnRightKey = value; } }
+
+    ELogicOperators _operator;
+    /// <summary>
+    /// Operador logico que a coluna Calculada vai usar
+    /// </summary>
+    public ELogicOperators Operator { get { return _operator; } set { _operator = value; } }
+
+    GridEXCell col1;
+    GridEXCell col2;
+
+    /// <summary>
+    /// This field hides the base DecimalSize; rounding uses this value, defaulting to 2.
+    /// </summary>
+    private int _decimalSize = 2;
+    
+    #region Construtores
+    internal GridExCalculationColumn() : this(null) { }
+
+    internal GridExCalculationColumn(int decimalSize) :this(null){
+      this._decimalSize = decimalSize;
+    }
+
+    internal GridExCalculationColumn(Control ctrlToValidate) : base(ctrlToValidate) {
+      RangeValidator.Type = CustomValidation.ValidationDataType.Double;
+      RangeValidator.MinimumValue = decimal.MinValue.ToString();
+      RangeValidator.MaximumValue = decimal.MaxValue.ToString();
+      RangeValidator.ErrorMessage = String.Format("O valor deve estar entre {0} e {1}", RangeValidator.MinimumValue, RangeValidator.MaximumValue);
+    }
+
+    internal GridExCalculationColumn(String columnLeft, String columnRight) :this(null){
+      _columnLeftKey = columnLeft;
+      _columnRightKey = columnRight;
+    }
+    #endregion
+
+    #region Metodos Privados
+    #region IGridEXColumnFormat Members
+    public void FormatText()
+    {
+      col1 = base.GridEX.GetRow().Cells[_columnLeftKey];
+      col2 = base.GridEX.GetRow().Cells[_columnRightKey];
+
+      if (col1 == null || col2 == null)
+        return;
+
+      // Recomputes only when the current column is one of the operands or this column itself.
+      if (base.GridEX.Col == col1.Column.Index || base.GridEX.Col == col2.Column.Index || base.GridEX.Col == this.Index)
+      {
+        object left = getNumberFromString(col1.Value);
+        object right = getNumberFromString(col2.Value);
+
+        // Stays a double 0.0 if Operator matches no case, so no rounding is done.
+        object result = 0.0;
+        switch (_operator)
+        {
+          case ELogicOperators.Addition:
+            // The casts assume both operands came back as decimal; an int, double or null from
+            // getNumberFromString makes the unboxing throw, and Division or Modulus with a zero
+            // right value throws too.
+            result = (decimal)left + (decimal)right;
+            break;
+          case ELogicOperators.Division:
+            result = (decimal)left / (decimal)right;
+            break;
+          case ELogicOperators.Logical_AND:
+            // The bitwise operators assume both operands are boxed ints.
+            result = ((int)left) & ((int)right);
+            break;
+          case ELogicOperators.Logical_OR:
+            result = ((int)left) | ((int)right);
+            break;
+          case ELogicOperators.Logical_XOR:
+            result = ((int)left) ^ ((int)right);
+            break;
+          case ELogicOperators.Modulus:
+            result = (decimal)left % (decimal)right;
+            break;
+          case ELogicOperators.Multiplication:
+            result = (decimal)left * (decimal)right;
+            break;
+          case ELogicOperators.Subtraction:
+            result = (decimal)left - (decimal)right;
+            break;
+          case ELogicOperators.Percent:
+            // Percent takes right as a percentage of left: 200 and 15 give 30.
+            result = (decimal)left * ((decimal)right / 100.0m);
+            break;
+        }
+        if (result is decimal)
+          result = Math.Round((decimal)result, (int)_decimalSize);
+
+        base.GridEX.GetRow().Cells[this.Index].Value = result;
+        ((GridJanusAdvanced)this.GridEX).OnGridJanusUpdateCalculateCell(base.GridEX.GetRow().Cells[this.Index], result);
+      }
+    }
+    #endregion
+
+    /// <summary>
+    /// Converts a cell value to a number, giving time values as minutes; returns null when nothing
+    /// fits.
+    /// </summary>
+    private object getNumberFromString(object value) 
+    {
+      if (value == null)
+        return value;
+      else 
+      {
+        if (value.GetType() == typeof(int))
+          return (int)value;
+
+        if (value.GetType() == typeof(decimal))
+          return (decimal)value;
+
+        if (value.GetType() == typeof(double))
+          return (double)value;
+
+        // A DateTime counts as its whole ticks since year 1, in minutes.
+        if (value.GetType() == typeof(DateTime))
+          return (double)(new TimeSpan(((DateTime)value).Ticks)).TotalMinutes;
+
+        if (value.GetType() == typeof(TimeSpan))
+          return (double)((TimeSpan)value).TotalMinutes;
+
+        object vlrdecimal;
+        object vlrint;
+        try
+        {
+          vlrint = BindCastHelper.CastToMessage(value, typeof(int));
+          // Only positive results are accepted from each cast; zero or negative values fall
+          // through to the next conversion.
+          if ((int)vlrint > 0)
+          {
+            return (int)vlrint;
+          }
+        }
+        catch { 
+          //nao faz nada
+        }
+
+        try
+        {
+          vlrdecimal = BindCastHelper.CastToMessage(value, typeof(decimal));
+          if ((decimal)vlrdecimal > 0)
+          {
+            return (decimal)vlrdecimal;
+          }
+        }
+        catch { 
+          //nao faz nada
+        }
+        try
+        { 
+          // "01:30" gives 5400 seconds, returned as 90 minutes.
+          var timeTemp = ConvStdTimeToSec(value.ToString());
+          if (timeTemp > 0)
+          {
+            return Convert.ToDecimal(timeTemp/60);
+          }
+          else if (TimeSpan.Parse(value.ToString())!=TimeSpan.Zero)
+          {
+            return Convert.ToDecimal(TimeSpan.Parse(value.ToString()).TotalMinutes);
+          }
+
+
+          var vlrTimeSpan = BindCastHelper.CastToMessage(value, typeof(TimeSpan));
+          if (vlrTimeSpan != null)
+          {
+            return Convert.ToDecimal(TimeSpan.Parse(vlrTimeSpan.ToString()).TotalMinutes);
+          }
+        }
+        catch { 
+          //nao faz nada
+        }
+        try
+        { 
+
+          var vlrDateTime = BindCastHelper.CastToMessage(value, typeof(DateTime));
+          if (vlrDateTime != null)
+          {
+            return Convert.ToDecimal((new TimeSpan(DateTime.Parse(vlrDateTime.ToString()).Ticks)).TotalMinutes);
+          }
+        }
+        catch { 
+          //Nao faz nada
+        }
+        return null;
+      }
+    }
+
+    /// <summary>
+    /// Expects two-digit fields: the regex allows one digit, but Substring reads fixed positions,
+    /// so "1:30" throws.
+    /// </summary>
+    private int ConvStdTimeToSec(string time)
+    {
+      Regex regT = new Regex(@"^\d{1,2}\:\d{1,2}\:\d{1,2}$");
+      Regex regM = new Regex(@"^\d{1,2}\:\d{1,2}$");
+      if (regT.IsMatch(time))
+      {
+        return int.Parse(time.Substring(0, 2)) * 3600 + int.Parse(time.Substring(3, 2)) * 60 + int.Parse(time.Substring(6, 2));
+
+      }
+      else if (regM.IsMatch(time))
+      {
+        // A two-part value is read as hours and minutes.
+        return int.Parse(time.Substring(0, 2)) * 3600 + int.Parse(time.Substring(3, 2)) * 60 ;
+      }
+      return 0;
+    }
+
+    #endregion
+
+  }
+}

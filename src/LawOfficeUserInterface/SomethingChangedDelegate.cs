@@ -1,0 +1,7 @@
+namespace LawOfficeUserInterface
+{
+    /// <summary>
+    /// Handlers receive the GridPercentAndValue instance as the only argument.
+    /// </summary>
+    public delegate void SomethingChangedDelegate(GridPercentAndValue grid);
+}

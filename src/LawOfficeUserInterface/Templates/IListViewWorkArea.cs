@@ -1,0 +1,16 @@
+using Janus.Windows.GridEX;
+using SchedulerEvents;
+using TORMETO.Framework;
+using LawOfficeUserInterface;
+
+namespace LawOfficeUserInterface.Templates
+{
+    public interface IListViewWorkArea : IListView
+    {
+        /// <summary>
+        /// Settable, so the work area can be assigned after construction.
+        /// </summary>
+        WorkAreaBase Workarea { get; set; }
+    }
+
+}

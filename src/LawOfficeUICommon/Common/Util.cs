@@ -10,7 +10,6 @@ namespace LawOfficeUICommon.Common
     using System.ComponentModel;
     using System.Runtime.InteropServices;
     using System.IO;
-    using LawOfficeMessages;
 
     /// <summary>
     /// Possui diversas funções e métodos auxiliares que são utilizados diversas vezes no projeto.

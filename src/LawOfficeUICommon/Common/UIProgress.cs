@@ -2,7 +2,6 @@ namespace LawOfficeUICommon.Common
 {
     #region Using
 
-    using LawOfficeMessages;
     using System;
     using System.Windows.Forms;
 

@@ -4,7 +4,7 @@ using System.Drawing;
 
 using System.Runtime.InteropServices;
 using LawOfficeUICommon.Common;
-using LawOfficeUICommon.Interfaces.Principal;
+using static LawOfficeUICommon.Interfaces.Principal;
 namespace LawOfficeUserInterface.Helpers
 {
     public partial class JanusPopUpHelper
@@ -100,6 +100,19 @@ namespace LawOfficeUserInterface.Helpers
 
             x -= 5;
             return new Point(x, y);
+        }
+
+        /// <summary>
+        /// Leva o ponteiro do mouse, a partir do ponto clicado, até a ponta direita do botão do commando no commandbar
+        /// e envia um clique ali, para que abra o pop-up com os sub-commandos
+        /// </summary>
+        /// <param name="command">Commando clicado</param>
+        /// <param name="commandBar">Commandbar onde está o botão do commando</param>
+        private static void ShowPopup(UICommand command, UICommandBar commandBar)
+        {
+            Point point = FindPopUpRightPos(commandBar, commandBar.PointToClient(System.Windows.Forms.Cursor.Position), command.Key);
+            System.Windows.Forms.Cursor.Position = commandBar.PointToScreen(point);
+            mouse_event(MouseEventLeftDown | MouseEventLeftUp, 0, 0, 0, IntPtr.Zero);
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Janus.Windows.UI.Tab;
 using System.Windows.Forms;
 using System.Linq;
-using LawOfficeUICommon.Interfaces.Principal;
+using static LawOfficeUICommon.Interfaces.Principal;
 
 namespace LawOfficeUserInterface.Helpers
 {

@@ -6,7 +6,6 @@ using Janus.Windows.UI.CommandBars;
 using Janus.Windows.UI;
 using Janus.Windows.UI.Tab;
 
-using LawOfficeUserInterface.DataSets;
 
 namespace LawOfficeUserInterface.Templates
 {

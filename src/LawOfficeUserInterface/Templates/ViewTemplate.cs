@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Janus.Windows.EditControls;
 using LawOfficeUserInterface.Helpers;
 using LaywerUICommon.Interfaces.Properties.Form;
-using LawOfficeUICommon.Interfaces.Principal;
+using static LawOfficeUICommon.Interfaces.Principal;
 using Janus.Windows.UI.Dock;
 using Janus.Windows.UI.CommandBars;
 using Janus.Windows.UI.Tab;

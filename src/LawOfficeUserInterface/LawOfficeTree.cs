@@ -4,10 +4,6 @@ using Crownwood.DotNetMagic.Controls;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
-using LawOfficeUserInterface.Structs;
-using LawOfficeCommonObjects.Helpers;
-using LawOfficeUserInterface.DataSets;
-using LawOfficeUserInterface.DataOperations;
 
 namespace LawOfficeUserInterface
 {

@@ -521,6 +521,8 @@ namespace LawOfficeUICommon.Controls
             this.UltraGrid1.Text = "Resultado";
             this.UltraGrid1.BeforeColumnChooserDisplayed += new Infragistics.Win.UltraWinGrid.BeforeColumnChooserDisplayedEventHandler(this.UltraGrid1_BeforeColumnChooserDisplayed);
             this.UltraGrid1.InitializeLayout += new Infragistics.Win.UltraWinGrid.InitializeLayoutEventHandler(this.ultraGrid1_InitializeLayout);
+            this.ultraGridExcelExporter1.InitializeColumn += new Infragistics.Win.UltraWinGrid.ExcelExport.InitializeColumnEventHandler(this.ultraGridExcelExporter1_InitializeColumn);
+            this.ultraGridExcelExporter1.EndExport += new Infragistics.Win.UltraWinGrid.ExcelExport.EndExportEventHandler(this.ultraGridExcelExporter1_EndExport);
             // 
             // uiCommandManager
             // 

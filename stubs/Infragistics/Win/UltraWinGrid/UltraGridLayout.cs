@@ -18,6 +18,7 @@ namespace Infragistics.Win.UltraWinGrid
         {
             LayoutChanged = changed;
             UIElement = new UIElement(() => Changed());
+            GroupByBox = new GroupByBox(() => Changed());
         }
 
         /// <summary>Raised when a setting that changes what the grid shows has changed.</summary>
@@ -27,7 +28,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         public UltraGridOverride Override { get; } = new UltraGridOverride();
 
-        public GroupByBox GroupByBox { get; } = new GroupByBox();
+        public GroupByBox GroupByBox { get; }
 
         public Appearance Appearance { get; } = new Appearance();
 
@@ -164,9 +165,26 @@ namespace Infragistics.Win.UltraWinGrid
     /// <summary>The box above the rows, shown in the OutlookGroupBy view, that columns are dropped on to group by them.</summary>
     public class GroupByBox
     {
-        public GroupByBoxStyle Style { get; set; }
+        private readonly Action changed;
+        private GroupByBoxStyle style;
+        private string prompt;
+
+        internal GroupByBox(Action changed)
+        {
+            this.changed = changed;
+        }
+
+        public GroupByBoxStyle Style
+        {
+            get { return style; }
+            set { style = value; changed(); }
+        }
 
         /// <summary>The text shown while no column is grouped.</summary>
-        public string Prompt { get; set; }
+        public string Prompt
+        {
+            get { return prompt; }
+            set { prompt = value; changed(); }
+        }
     }
 }

@@ -94,7 +94,7 @@ namespace TORMETO.LawOfficeUserInterfaceAutoUpdater.Helpers
                                             myFileStream.Write(data, 0, size1);
                                             if (ExtractProgressChanged != null)
                                             {
-                                                ExtractProgressChanged(this, new System.ComponentModel.ProgressChangedEventArgs((int)(mySize * 100 / size), str));
+                                                ExtractProgressChanged(this, new System.ComponentModel.ProgressChangedEventArgs((int)((mySize + size1) * 100 / size), str));
                                             }
                                         }
                                         mySize += size1;

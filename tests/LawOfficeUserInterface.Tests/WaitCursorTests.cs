@@ -3,12 +3,34 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows.Forms;
 using CalteNix.WaitCursor;
+using Janus.Windows.UI.CommandBars;
+using LawOfficeUICommon.Interfaces;
+using LawOfficeUserInterface.Helpers;
 using Xunit;
 
 namespace LawOfficeUserInterface.Tests
 {
     public class WaitCursorTests
     {
+        // The host's main window: it keeps its cursor itself, apart from its Cursor property.
+        class MainWindow : Form, UIPrincipal
+        {
+            public volatile Cursor Current = Cursors.Default;
+            public UICommandBar MainToolBar => null;
+            public void ForceUpdateMenus() { }
+            public void AplicaRegraPermissao2(UICommandManager commandManager) { }
+            public void AddUnownedForm(Form form) { }
+            public void ChangeCursor(Cursor cursor) { Current = cursor; }
+            public Cursor GetCurrentCursor() { return Current; }
+        }
+
+        class CountingCursor : StCursor
+        {
+            public int Starts;
+            public CountingCursor(int delayMs) : base(Cursors.Hand, TimeSpan.FromMilliseconds(delayMs), true) { }
+            public override void Start() { Starts++; base.Start(); }
+        }
+
         // Pumps messages (the monitor threads Invoke onto this one) until the condition holds,
         // then a little longer for the monitor's follow-up pass.
         static void WaitFor(Func<bool> condition)
@@ -19,6 +41,38 @@ namespace LawOfficeUserInterface.Tests
             Assert.True(condition());
             for (watch.Restart(); watch.ElapsedMilliseconds < 300; )
                 Application.DoEvents();
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void KeepsTheCursorWhileEnabledCountsTheWaitAndRestoresTheOldOne(bool onMainWindow)
+        {
+            Cursor.Current = Cursors.Default;
+            int waits = CursorHelper.CountWait;
+            using (var window = new MainWindow())
+            {
+                var panel = new Panel();
+                window.Controls.Add(panel);
+                window.Show();
+                Control monitored = onMainWindow ? (Control)window : panel;
+                Func<Cursor> shown = () => onMainWindow ? window.Current : panel.Cursor;
+                var refreshes = new List<object[]>();
+                var monitor = new StCurrentCursorMonitor<Control>(Cursors.Hand, TimeSpan.FromMilliseconds(20), monitored);
+                monitor.RefreshCursor += (s, o, n) => { lock (refreshes) refreshes.Add(new object[] { s, n }); };
+
+                monitor.Start();
+                WaitFor(() => shown() == Cursors.Hand);
+                Assert.Equal(waits + 1, CursorHelper.CountWait);
+                lock (refreshes) Assert.Equal(new object[] { monitored, Cursors.Hand }, refreshes[0]);
+                Assert.Equal(Cursors.Default, window.Cursor);
+
+                monitor.Finish();
+                Assert.Equal(Cursors.Default, shown());
+                Assert.Equal(waits, CursorHelper.CountWait);
+                lock (refreshes) Assert.Equal(new object[] { monitor, Cursors.Default }, refreshes[refreshes.Count - 1]);
+                monitor.Dispose();
+            }
         }
 
         [Fact]
@@ -63,10 +117,11 @@ namespace LawOfficeUserInterface.Tests
         public void DelayedCursorShowsOnlyAfterTheDelayAndIsPutBackOnDispose(int delayMs, bool shown)
         {
             Cursor.Current = Cursors.Default;
-            var cursor = new StCursor(Cursors.Hand, TimeSpan.FromMilliseconds(delayMs), true);
+            var cursor = new CountingCursor(delayMs);
             if (shown)
                 WaitFor(() => Cursor.Current == Cursors.Hand);
             cursor.Dispose();
+            Assert.Equal(shown ? 1 : 0, cursor.Starts);
             Assert.Equal(Cursors.Default, Cursor.Current);
         }
     }

@@ -2,7 +2,6 @@ using System;
 using Janus.Windows.GridEX;
 using System.Windows.Forms;
 using System.Drawing;
-using Janus.Windows.UI.Layout;
 using Janus.Windows.GridEX.EditControls;
 
 using CustomValidation;
@@ -73,7 +72,7 @@ namespace LawOfficeUserInterface.Common
     }
 
     internal GridExTextBoxMultiLineColumn(bool editable)
-      : this(null)
+      : this()
     {
       this.isEditable = editable;
       

@@ -10,7 +10,6 @@ using Janus.Windows.GridEX;
 using System.Diagnostics;
 using System.Drawing.Text;
 using System.Text.RegularExpressions;
-using LawOfficeUserInterface.Common.Extensions;
 using TORMETO.Framework.Windows.Forms.Helper;
 
 namespace LawOfficeUserInterface.Common
@@ -32,9 +31,9 @@ namespace LawOfficeUserInterface.Common
 		private string _errorMessage = "";
 		private bool _showSimbolPercent;
 		/// <summary>
-		/// The error icon is loaded from the ErrorProvider type's embedded resources.
+		/// The error icon is the ErrorProvider's own default icon.
 		/// </summary>
-		private Icon _icon = new Icon(typeof (ErrorProvider), "Error.ico");
+		private Icon _icon = new ErrorProvider().Icon;
 		private ArrayList _arrayOfCalculationColumns = new ArrayList();
 		private Hashtable _hashOfCalculationColumns = new Hashtable();
 		private List<GridEXColumn> _arrayOfToolTipColumns = new List<GridEXColumn>();
@@ -1114,7 +1113,7 @@ namespace LawOfficeUserInterface.Common
 				return;
 			}
 			string sError = "";
-			if (!isValid)
+			if (isValid)
 			{
 				sError = _errorMessage;
 				_errorProvider.Icon = _icon;

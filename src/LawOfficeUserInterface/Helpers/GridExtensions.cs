@@ -44,7 +44,7 @@ namespace LawOfficeUserInterface.Helpers
         /// Gives an empty list instead of null when the data source is not an IList&lt;T&gt;, so
         /// callers can iterate without checking.
         /// </summary>
-        public static IList<T> GetDataSource<T>(this Janus.Windows.GridEX.GridEX grid) where T : IList<T>
+        public static IList<T> GetDataSource<T>(this Janus.Windows.GridEX.GridEX grid)
         {
             return grid.DataSource as IList<T> ?? new List<T>();
         }

@@ -64,7 +64,7 @@ namespace Janus.Windows.GridEX
                     var column = new GridEXColumn { Key = key, DataMember = (string)c.Element("DataMember") ?? key };
                     column.Caption = (string)c.Element("Caption") ?? key;
                     column.Width = (int?)c.Element("Width") ?? column.Width;
-                    column.Visible = (bool?)c.Element("Visible") ?? true;
+                    column.Visible = c.Element("Visible") == null || bool.Parse(c.Element("Visible").Value);
                     Columns.Add(column);
                 }
             }

@@ -73,28 +73,32 @@ namespace LawOfficeUserInterface.Tests
             using (new BrazilianCulture())
             {
                 var infos = new List<string>();
-                var grid = NewGrid("Descricao", "Credito", "Debito", "Taxa");
+                var grid = NewGrid("Descricao", "Credito", "Debito", "Taxa", "Saldo");
                 grid.GridJanusInformation += (s, m, v) => infos.Add(m);
-                grid.RootTable.Columns["Credito"].AggregateFunction = AggregateFunction.Sum;
+                foreach (var key in new[] { "Credito", "Taxa", "Saldo" })
+                    grid.RootTable.Columns[key].AggregateFunction = AggregateFunction.Sum;
                 grid.ConvertColumnToNumberColumn("Credito", EditType.TextBox, 2, true);
                 grid.ConvertColumnToPercentColumn("Taxa", EditType.TextBox, 2, true, false);
+                grid.ConvertColumnToCalculationColumn("Saldo", "Credito", "Debito", ELogicOperators.Subtraction, EditType.NoEdit, 2, false);
                 grid.InsertColumnNumberColumn(2, "Debito2", "Debito", "Debito", null, 2, false, false, true);
                 grid.RemoveColumnByKey("Debito");
                 grid.AddNumberColumnFar("Far", "Debito", "Far", EditType.NoEdit, 2, "R");
                 grid.DataSource = new[]
                 {
-                    new Lancamento { Credito = 1234.5m, Debito = -5m, Taxa = 12.5m },
-                    new Lancamento { Credito = 100m, Debito = 2m, Taxa = -3m }
+                    new Lancamento { Credito = 1234.5m, Debito = -5m, Taxa = 12.5m, Saldo = 1239.5m },
+                    new Lancamento { Credito = 100m, Debito = 2m, Taxa = -3m, Saldo = 98m }
                 };
 
                 var first = grid.GetRow(0).Cells;
-                Assert.Equal(new[] { "Descricao", "Credito", "Debito2", "Taxa", "Far" },
+                Assert.Equal(new[] { "Descricao", "Credito", "Debito2", "Taxa", "Saldo", "Far" },
                              first.Select(c => c.Column.Key).ToArray());
                 Assert.Equal("R$1.234,50", first["Credito"].Text);
                 Assert.Equal("12,50%", first["Taxa"].Text);
                 Assert.Equal("(3,00%)", grid.GetRow(1).Cells["Taxa"].Text);
                 Assert.Equal("(R5,00)", first["Far"].Text);
-                Assert.Contains(infos, i => i.Contains("text: Total: R$1.334,50") && i.Contains("text: Total: -3,00"));
+                Assert.Equal("1.239,50", first["Saldo"].Text);
+                Assert.Contains(infos, i => i.Contains("text: Total: R$1.334,50") && i.Contains("text: Total: -3,00")
+                                            && i.Contains("text: Total: 9,50%") && i.Contains("text: Total: 1.337,50"));
                 Assert.Same(grid.RootTable.Columns["Credito"], grid.InsertColumn(0, "Credito", "x", "x", null, EditType.NoEdit));
             }
         }

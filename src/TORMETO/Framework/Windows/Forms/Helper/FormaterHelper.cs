@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.Linq;
 
@@ -39,6 +40,18 @@ namespace TORMETO.Framework.Windows.Forms.Helper
             for (int i = 0; i < casasDecimais; i++)
                 valor /= 10;
             return valor.ToString("N" + casasDecimais, CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        /// Aplica a máscara do tipo do campo ao texto gravado. Texto livre (DESCRITIVO) não tem
+        /// máscara: só as quebras de linha passam às do sistema, para o texto aparecer em linhas
+        /// num campo multilinha; null dá "". Os demais tipos voltam como estão.
+        /// </summary>
+        public static string FormataMascara(string texto, ValidationTypeEnum tipo, int casasDecimais)
+        {
+            if (tipo != ValidationTypeEnum.DESCRITIVO)
+                return texto;
+            return (texto ?? "").Replace("\r\n", "\n").Replace("\n", Environment.NewLine);
         }
     }
 }

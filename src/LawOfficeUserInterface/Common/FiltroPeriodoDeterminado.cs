@@ -238,7 +238,9 @@ namespace LawOfficeUserInterface.Common
         /// </summary>
         public void SelecionePeriodoDeterminado(string nome)
         {
+            cboPeriodo.ValueChanged -= cboPeriodo_ValueChanged;
             cboPeriodo.Value = nome;
+            cboPeriodo.ValueChanged += cboPeriodo_ValueChanged;
             var intervalo = (cboPeriodo.DataSource as IntervalosFiltroPeriodoDeterminado[]).Where(p => p.Nome.Equals(nome)).FirstOrDefault();
             if (intervalo != null)
             {
@@ -277,7 +279,7 @@ namespace LawOfficeUserInterface.Common
                 }
 
                 // Both offsets at zero shows "hoje". "de" and the start appear only for a nonzero
-                // start offset, and the end only for a positive end offset. A null DateTime?
+                // start offset, and the end only for a nonzero end offset. A null DateTime?
                 // formats as empty, so "+30 dias" reads "Período selecionado:  até" followed by
                 // the end date alone.
                 if (dias1 == 0 && dias2 == 0)
@@ -286,7 +288,7 @@ namespace LawOfficeUserInterface.Common
                     lblPeriodoEspecifico.Text = String.Format("Período selecionado: {0}{1:dd/MM/yyyy}{2}{3:dd/MM/yyyy}",
                         dias1 != 0 ? "de " : "", dias1 != 0 ? _inicio : (DateTime?)null,
                                     " até ",
-                                      dias2 > 0 ? _fim : (DateTime?)null);
+                                      dias2 != 0 ? _fim : (DateTime?)null);
             }
         }
 
@@ -348,7 +350,7 @@ namespace LawOfficeUserInterface.Common
                     lblPeriodoEspecifico.Text = String.Format("Período selecionado: {0}{1:dd/MM/yyyy}{2}{3:dd/MM/yyyy}",
                         dias1 != 0 ? "de " : "", dias1 != 0 ? _inicio : (DateTime?)null,
                                     " até ",
-                                      dias2 > 0 ? _fim : (DateTime?)null);
+                                      dias2 != 0 ? _fim : (DateTime?)null);
             }
         }
 

@@ -124,7 +124,7 @@ namespace LawOfficeUserInterface.Helpers
                                                     // invoking needed to avoid deadlocks when dealing with threads
                                                     control.BeginInvoke(
                                                         new RefreshViewDelegate<T>(item.Sender.RefreshView<T>),
-                                                            new object[] { cascadeType, Action, Relation, Id });
+                                                            new object[] { cascadeType, Action, item.Relation, Id });
                                                 }
                                             }
                                             catch (InvalidOperationException) { } // can be ignored
@@ -179,7 +179,7 @@ namespace LawOfficeUserInterface.Helpers
                                         {
                                             control.BeginInvoke(
                                                 new RefreshViewDelegate<T>(item.Sender.RefreshView<T>),
-                                                    new object[] { cascadeType, Action, Relation, Id });
+                                                    new object[] { cascadeType, Action, item.Relation, Id });
                                         }
                                         catch (InvalidOperationException) { } // can be ignored
                                     }

@@ -3,6 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Janus.Windows.GridEX;
 using TORMETO.Framework.Windows.Forms;
+using LawOfficeUserInterface.Templates;
 
 namespace LawOfficeUserInterface.Helpers
 {

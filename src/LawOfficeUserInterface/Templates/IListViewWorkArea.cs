@@ -1,5 +1,4 @@
 using Janus.Windows.GridEX;
-using SchedulerEvents;
 using TORMETO.Framework;
 using LawOfficeUserInterface;
 

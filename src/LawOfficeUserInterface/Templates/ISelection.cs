@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using TORMETO.LawOffice.Messages;
 using Janus.Windows.GridEX.EditControls;
-using Janus.Windows.IntegratedControls;
 using TORMETO.Framework;
 
 namespace LawOfficeUserInterface.Templates

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Janus.Windows.EditControls;
 using LawOfficeUserInterface.Helpers;
-using LaywerUICommon.Interfaces.Properties.Form;
 using static LawOfficeUICommon.Interfaces.Principal;
 using Janus.Windows.UI.Dock;
 using Janus.Windows.UI.CommandBars;
@@ -577,7 +576,6 @@ namespace LawOfficeUserInterface.Templates
                         if (uiPanPreviewContainer.Controls.Count > 1)
                         {
                             uiPanPreviewContainer.Controls[0].Dispose();
-                            uiPanPreviewContainer.Controls.RemoveAt(0);
                         }
 
                         if (_Preview != null)

@@ -1,15 +1,11 @@
 using System;
-using LawOfficeUILib;
 using TORMETO.LawOffice.Messages;
 using LawOfficeUserInterface.Helpers;
 using Janus.Windows.GridEX;
 using System.Windows.Forms;
 using Janus.Windows.UI;
-using Janus.Data;
 using TORMETO.Framework;
 using CalteNix.WaitCursor;
-using LawOfficeUILib.BusinessProxyGeneric;
-using TORMETO.ApplicationIntegration.Business;
 
 namespace LawOfficeUserInterface.Templates
 {

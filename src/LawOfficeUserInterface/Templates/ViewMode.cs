@@ -2,15 +2,10 @@ using System;
 using System.Collections.Generic;
 using Janus.Windows.UI.CommandBars;
 using TORMETO.Framework;
-using LawOfficeUserInterface.ModuleListView;
 using Janus.Windows.GridEX;
 using LawOfficeUserInterface.Helpers;
 using System.Windows.Forms;
-using LawOfficeUserInterface.Filters;
-using MessageCode;
-using TORMETO.Publisher;
 using TORMETO.LawOffice.Messages;
-using TORMETO.ApplicationIntegration;
 
 namespace LawOfficeUserInterface.Templates
 {

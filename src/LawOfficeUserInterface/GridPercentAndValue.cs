@@ -255,15 +255,13 @@ namespace LawOfficeUserInterface
 
             foreach (GridEXRow linha in this.GetRows())
             {
-                // The first check tests _keyp even before the value column, so an unset _keyv with
-                // a set _keyp throws on lookup.
                 if(!Util.StringIsEmptyOrNull(this._keyp) && linha.Cells[_keyp].Value != null
                     && (decimal)linha.Cells[_keyp].Value <= 0.0m)
                 {
                     result = false;
                     break;
                 }
-                if (!Util.StringIsEmptyOrNull(this._keyp) && linha.Cells[_keyv].Value != null
+                if (!Util.StringIsEmptyOrNull(this._keyv) && linha.Cells[_keyv].Value != null
                     && (decimal)linha.Cells[_keyv].Value <= 0.0m)
                 {
                     result = false;
@@ -368,8 +366,7 @@ namespace LawOfficeUserInterface
                 else if (linha.Cells[_keyp].Value == null || (decimal) linha.Cells[_keyp].Value == decimal.Zero)
                 {
                     linha.Cells[_keyv].Value = decimal.Zero;
-                    // The cell value is zero yet the Text shows the whole amount to split.
-                    linha.Cells[_keyv].Text = valorParaAplicar.ToString("#,##0.00");
+                    linha.Cells[_keyv].Text = decimal.Zero.ToString("#,##0.00");
                 }
                 else
                 {
@@ -570,9 +567,9 @@ namespace LawOfficeUserInterface
                 }
                 else if (CurrentColumn.Key == _keyv)
                 {
-                    // Rounded to two places before ×100, so the percent is always a whole number:
-                    // 333.33 of 1000 gives 33%.
-                    decimal porcentagem = Math.Round(decimal.Divide(Convert.ToDecimal(this.EditTextBox.Text.Trim()), _valorInteiro), 2);//Recupera o valor do percentual
+                    // Rounded to four places before ×100, so the percent keeps two decimals:
+                    // 333.33 of 1000 gives 33.33%.
+                    decimal porcentagem = Math.Round(decimal.Divide(Convert.ToDecimal(this.EditTextBox.Text.Trim()), _valorInteiro), 4);//Recupera o valor do percentual
                     porcentagem = decimal.Multiply(porcentagem, 100);
 
                     //Cola no campo de coluna valor
@@ -812,7 +809,7 @@ namespace LawOfficeUserInterface
             if (e.Column != null && e.Column.Key == this._keyv)
                 e.Row.Cells[this._keyv].Text = e.Row.Cells[this._keyv].Text.Replace(".", "");
             else if (e.Column != null && e.Column.Key == this._keyp && _simbPerc != "")
-                e.Row.Cells[this._keyv].Text = e.Row.Cells[this._keyv].Text.Replace(_simbPerc, "");
+                e.Row.Cells[this._keyp].Text = e.Row.Cells[this._keyp].Text.Replace(_simbPerc, "");
         }
 
         #endregion

@@ -558,7 +558,7 @@ namespace LawOfficeUserInterface.Common
         {
             if (this.ComboJanusInformation != null) 
             {
-                this.ComboJanusInformation(this, methodEvent, null);
+                this.ComboJanusInformation(this, methodEvent, values);
             }
         }
     }

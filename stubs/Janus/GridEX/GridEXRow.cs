@@ -125,7 +125,7 @@ namespace Janus.Windows.GridEX
 
         /// <summary>
         /// The bound item's property, or the value set on the cell since the row's last EndEdit
-        /// (for an unbound cell, the value set on it).
+        /// (for an unbound cell, the value set on it). A set text stays a text.
         /// </summary>
         public object Value
         {
@@ -141,7 +141,7 @@ namespace Janus.Windows.GridEX
             }
             set
             {
-                this.value = ConvertTo(value, BoundType);
+                this.value = value is string ? value : ConvertTo(value, BoundType);
                 hasValue = true;
                 text = null;
                 row.GridEX.Invalidate();

@@ -219,7 +219,7 @@ namespace LawOfficeUICommon.Controls
                 // "<selecione>" prompt.
                 if (item != null)
                 {
-                    cb.DefaultValue = item;
+                    cb.DefaultValue = item.dsValor;
                     cb.ShowDefaultItemOrDefaultValueIfNoSelected = true;
                 }
                 else

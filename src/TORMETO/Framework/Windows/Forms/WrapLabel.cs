@@ -5,7 +5,8 @@ using System.Windows.Forms;
 namespace TORMETO.Framework.Windows.Forms
 {
     /// <summary>
-    /// Label que quebra o texto em linhas na largura que tem, crescendo em altura até mostrá-lo todo.
+    /// Label que quebra o texto em linhas na largura que tem (sem a borda), crescendo em altura até
+    /// mostrá-lo todo.
     /// </summary>
     public class WrapLabel : Label
     {
@@ -21,6 +22,16 @@ namespace TORMETO.Framework.Windows.Forms
             AjustaAltura();
         }
 
+        public override BorderStyle BorderStyle
+        {
+            get { return base.BorderStyle; }
+            set
+            {
+                base.BorderStyle = value;
+                AjustaAltura();
+            }
+        }
+
         protected override void OnSizeChanged(EventArgs e)
         {
             base.OnSizeChanged(e);
@@ -29,7 +40,7 @@ namespace TORMETO.Framework.Windows.Forms
 
         private void AjustaAltura()
         {
-            int altura = GetPreferredSize(new Size(Width, 0)).Height;
+            int altura = GetPreferredSize(new Size(ClientSize.Width, 0)).Height + Height - ClientSize.Height;
             if (Height != altura)
                 Height = altura;
         }

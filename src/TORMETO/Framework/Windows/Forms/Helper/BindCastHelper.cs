@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 
@@ -22,6 +24,29 @@ namespace TORMETO.Framework.Windows.Forms.Helper
             if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(type) && !type.IsEnum)
                 return Convert.ChangeType(value, type, CultureInfo.CurrentCulture);
             return TypeDescriptor.GetConverter(type).ConvertFrom(null, CultureInfo.CurrentCulture, value);
+        }
+
+        /// <summary>
+        /// Monta a lista de um controle (DisplayMember "Text", ValueMember "Value") com as
+        /// propriedades de valor e de texto de cada mensagem (MENSAGEM_DEFAULT: lidas por nome);
+        /// o texto passa pela máscara do tipo do campo. Com primeiroItem, a lista começa por um
+        /// item com esse texto e sem valor ("nenhum").
+        /// </summary>
+        public static BindListObject[] FormatDataSource(IEnumerable itens, string propriedadeValor, string propriedadeTexto, string primeiroItem, MessageType tipoMensagem, ValidationTypeEnum tipo, int casasDecimais)
+        {
+            var lista = new List<BindListObject>();
+            if (primeiroItem != null)
+                lista.Add(new BindListObject { Text = primeiroItem });
+            foreach (object item in itens)
+            {
+                Type t = item.GetType();
+                lista.Add(new BindListObject
+                {
+                    Value = t.GetProperty(propriedadeValor).GetValue(item, null),
+                    Text = FormaterHelper.FormataMascara(Convert.ToString(t.GetProperty(propriedadeTexto).GetValue(item, null)), tipo, casasDecimais)
+                });
+            }
+            return lista.ToArray();
         }
     }
 }

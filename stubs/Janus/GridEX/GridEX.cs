@@ -408,7 +408,8 @@ namespace Janus.Windows.GridEX
         /// <summary>
         /// Stores the edited text: ParseEditValue, UpdatingCell, the value and the
         /// typed text in the cell, CellUpdated, CellEdited, UpdatingRecord (can cancel), the row's
-        /// values written to its item, RecordUpdated; then the row and totals are formatted again.
+        /// values written to its item, RecordUpdated; then the row and totals are formatted again and
+        /// the grid lays itself out.
         /// </summary>
         private void Commit(GridEXRow r, GridEXColumn c, string text)
         {
@@ -436,6 +437,7 @@ namespace Janus.Windows.GridEX
                 totalRow.ClearTexts();
                 OnFormattingRow(new RowLoadEventArgs(totalRow));
             }
+            PerformLayout();
         }
 
         /// <summary>

@@ -117,8 +117,8 @@ namespace Janus.Windows.GridEX.EditControls
 
         private void Pick()
         {
-            SetSelected(grid.Row);
             dropDown.Hide();
+            SetSelected(grid.Row);
         }
 
         private void ShowDropDown()

@@ -92,6 +92,14 @@ namespace LawOfficeUserInterface
         }
 
         /// <summary>
+        /// Valor inteiro vezes o câmbio, sobre o qual as colunas de valor são calculadas.
+        /// </summary>
+        private decimal ValorInteiroComCambio
+        {
+            get { return decimal.Round(decimal.Multiply(_valorInteiro, _valorCambio), 2); }
+        }
+
+        /// <summary>
         /// Valor inteiro onde grid inteiro operari com base neste valor.
         /// </summary>
         public decimal ValorInteiro 
@@ -318,7 +326,7 @@ namespace LawOfficeUserInterface
 
             // Positive means part of the total is still unallocated; negative means the rows
             // exceed the total.
-            this._restante = _valorInteiro - valor;
+            this._restante = ValorInteiroComCambio - valor;
 
             if (RestanteChanged != null)
                 RestanteChanged.Invoke(this);
@@ -393,9 +401,10 @@ namespace LawOfficeUserInterface
 
             //Ajusta em caso de erro durante o calculo 
             decimal restanteValorAplicado = valorParaAplicar - valorAplicado;
-            // A deficit is corrected only when the percentages add to about 100 (≥ 99.999999); an
-            // excess is always removed.
-            if (restanteValorAplicado < decimal.Zero
+            // A deficit is corrected only when the percentages add to about 100 (≥ 99.999999), an
+            // excess only when they add to about 100 at most (≤ 100.000001).
+            if ((restanteValorAplicado < decimal.Zero
+                    && somaPorcentagem <= 100000001.0m / 1000000)
                 || (restanteValorAplicado > decimal.Zero
                     && somaPorcentagem >= 99999999.0m / 1000000)
                 )
@@ -461,7 +470,7 @@ namespace LawOfficeUserInterface
 
 
             // Example: total 1000 with other rows holding 600 lets this row take at most 400.
-            return this._valorInteiro - maxValor;
+            return ValorInteiroComCambio - maxValor;
         }
 
         /// <summary>
@@ -536,7 +545,7 @@ namespace LawOfficeUserInterface
                 if (CurrentColumn.Key == _keyp)
                 {
                     // Percent times total over 100: 25% of 1000 gives 250.00.
-                    decimal valor = decimal.Multiply(Convert.ToDecimal(this.EditTextBox.Text.Trim()), _valorInteiro);//Recupera o valor do percentual
+                    decimal valor = decimal.Multiply(Convert.ToDecimal(this.EditTextBox.Text.Trim()), ValorInteiroComCambio);//Recupera o valor do percentual
                     if (valor > decimal.Zero)
                     {
                         valor = decimal.Divide(valor, 100);
@@ -569,7 +578,7 @@ namespace LawOfficeUserInterface
                 {
                     // Rounded to four places before ×100, so the percent keeps two decimals:
                     // 333.33 of 1000 gives 33.33%.
-                    decimal porcentagem = Math.Round(decimal.Divide(Convert.ToDecimal(this.EditTextBox.Text.Trim()), _valorInteiro), 4);//Recupera o valor do percentual
+                    decimal porcentagem = Math.Round(decimal.Divide(Convert.ToDecimal(this.EditTextBox.Text.Trim()), ValorInteiroComCambio), 4);//Recupera o valor do percentual
                     porcentagem = decimal.Multiply(porcentagem, 100);
 
                     //Cola no campo de coluna valor
@@ -907,7 +916,8 @@ namespace LawOfficeUserInterface
             //Ajusta em caso de erro durante o calculo 
             decimal restanteValorAplicado = valorParaAplicar - valorAplicado;
             // Same cent correction as AplicarValor, applied to the returned items only.
-            if (restanteValorAplicado < decimal.Zero
+            if ((restanteValorAplicado < decimal.Zero
+                    && somaPorcentagem <= 100000001.0m / 1000000)
                 || (restanteValorAplicado > decimal.Zero
                     && somaPorcentagem >= 99999999.0m / 1000000)
                 )

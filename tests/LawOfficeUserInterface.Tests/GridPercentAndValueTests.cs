@@ -88,6 +88,46 @@ namespace LawOfficeUserInterface.Tests
         }
 
         [Fact]
+        public void ExchangeRateAppliesToTheRemainderAndTypedCells()
+        {
+            using (new BrazilianCulture())
+            {
+                var grid = Grid();
+                grid.ValorCambio = 2.5m;
+                grid.DividirValorIgualmente();
+                Assert.Equal(new[] { 833.34m, 833.33m, 833.33m }, Valores(grid));
+                Assert.Equal(0m, grid.Restante);
+
+                EditaLimpo(grid, "Percentual");
+                Type(grid, "1000");
+
+                Assert.Equal(250m, Valores(grid)[0]);
+
+                EditaLimpo(grid, "Valor");
+                Type(grid, "50000");
+
+                Assert.Equal(20m, grid.GetRow(0).Cells["Percentual"].Value);
+            }
+        }
+
+        [Fact]
+        public void PercentagesAboveOneHundredKeepTheirValues()
+        {
+            using (new BrazilianCulture())
+            {
+                var grid = Grid(true);
+                parcelas[0].Percentual = 25;
+                parcelas[1].Percentual = 90;
+                parcelas[2].Percentual = 7;
+
+                grid.RecalculaValorInteiro();
+
+                Assert.Equal(new[] { 250m, 900m, 70m }, Valores(grid));
+                Assert.Equal(new[] { 250m, 900m, 70m }, grid.SimularDivisaoValorIgualmente(1000).Select(s => s.Valor));
+            }
+        }
+
+        [Fact]
         public void AddedRowSharesTheTotalEqually()
         {
             using (new BrazilianCulture())

@@ -65,10 +65,7 @@ namespace LawOfficeUserInterface
                 PropertyDescriptorCollection collection = TypeDescriptor.GetProperties(_this);
                 foreach (PropertyDescriptor info in collection)
                 {
-                    if (info.CanResetValue(_this))
-                    {
-                        typeInitializer += info.ResetValue;
-                    }
+                    typeInitializer += (o) => { if (info.CanResetValue(o)) info.ResetValue(o); };
                 }
                 _typesResetters.Add(_this.GetType(), typeInitializer);
             }

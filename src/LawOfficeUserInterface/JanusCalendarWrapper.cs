@@ -29,8 +29,9 @@ namespace LawOfficeUserInterface
                     {
                         _schedule.View = ScheduleView.Weekly;
                         _schedule.Dates.Clear();
-                        // Integer division: 20 days give 2 weeks, so trailing days are dropped.
-                        _schedule.Weeks = this.SelectedDates.Length / 7;
+                        // Weeks from the first selected day's week to the last one's.
+                        int offset = ((int)this.SelectedDates[0].DayOfWeek - (int)System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek + 7) % 7;
+                        _schedule.Weeks = (offset + length + 6) / 7;
                         _schedule.Date = this.SelectedDates[0];
                     }
                     else

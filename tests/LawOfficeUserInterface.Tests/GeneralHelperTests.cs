@@ -16,6 +16,7 @@ namespace LawOfficeUserInterface.Tests
         {
             [DefaultValue(30)] public int Prazo { get; set; }
             [DefaultValue("SP")] public string Uf { get; set; }
+            [DefaultValue(10)] public int Linhas { get; set; }
             public string Livre { get; set; }
         }
 
@@ -50,6 +51,9 @@ namespace LawOfficeUserInterface.Tests
             opcoes.ResetDefaultValues();
             Assert.Equal(30, opcoes.Prazo);
             Assert.Equal("x", opcoes.Livre);
+            var outras = new Opcoes { Linhas = 50 }; // Linhas was at its default in the first object reset
+            outras.ResetDefaultValues();
+            Assert.Equal(10, outras.Linhas);
 
             var raiz = new No { Nome = "raiz" };
             raiz.Filho("a").Filho("a1");

@@ -118,6 +118,17 @@ namespace LawOfficeUserInterface.Tests
         }
 
         [Fact]
+        public void LoadXmlFileShowsTheReportInTheFile()
+        {
+            InfragisticsExportGrid grid = Show(ReportXml());
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, Report.Replace("</Relatorio>", "<Linha><Nome>Davi</Nome></Linha><Linha><Nome>Eva</Nome></Linha></Relatorio>"));
+            grid.LoadXmlFile(file);
+            File.Delete(file);
+            Assert.Equal(new[] { "Ana|Recife|10", "Bia|Natal|20", "Caio|Recife|30", "Davi||", "Eva||" }, Rows(grid));
+        }
+
+        [Fact]
         public void ALayoutThatCannotBeReadIsReportedAndTheRowsStayShown()
         {
             var layout = new XmlDocument();

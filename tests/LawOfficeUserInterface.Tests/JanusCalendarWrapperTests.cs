@@ -40,7 +40,7 @@ namespace LawOfficeUserInterface.Tests
         }
 
         [Fact]
-        public void DraggingOverFourteenDaysGivesAWeeklyViewOfTwoWeeks()
+        public void DraggingOverFourteenDaysOrMoreGivesAWeeklyViewOfTheirWeeks()
         {
             var schedule = new Schedule();
             using (var calendar = Wrapper(schedule))
@@ -53,6 +53,12 @@ namespace LawOfficeUserInterface.Tests
                 Assert.Equal(ScheduleView.Weekly, schedule.View);
                 Assert.Equal(2, schedule.Weeks);
                 Assert.Equal(Enumerable.Range(0, 14).Select(i => September.AddDays(i)), schedule.Dates);
+
+                At(calendar, 0x201, 1, 4);   // 4 to 23 September: the weeks of the 1st to the 22nd
+                At(calendar, 0x200, 1, 23);
+                At(calendar, 0x202, 0, 23);
+                Assert.Equal(4, schedule.Weeks);
+                Assert.Equal(new DateTime(2024, 9, 28), schedule.Dates.Last());
             }
         }
 

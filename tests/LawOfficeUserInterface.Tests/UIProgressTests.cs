@@ -12,8 +12,9 @@ namespace LawOfficeUserInterface.Tests
         {
             var progress = new UIProgress();
             var forms = new System.Collections.Generic.List<Form>();
-            // Mono raises Load once more on the disposed control after the close (ParentForm null then).
+            // Mono raises Load once more on the disposed control after the close: the job runs once all the same.
             progress.ExecuteTask(p => forms.Add(p.ParentForm), true);
+            Assert.Single(forms);
             Assert.NotNull(forms[0]);
             Assert.Equal(FormBorderStyle.FixedDialog, forms[0].FormBorderStyle);
             Assert.False(forms[0].Visible);

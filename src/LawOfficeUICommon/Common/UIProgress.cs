@@ -65,9 +65,12 @@ namespace LawOfficeUICommon.Common
         public void ExecuteTask(Action<UIProgress> job, bool closeDialog)
         {
             // The handler is attached before the pop-up is shown so the first Load is not missed.
-            // The job then runs synchronously on the UI thread inside Load.
-            this.Load += (s, e) =>
+            // The job then runs synchronously on the UI thread inside Load, once: the handler
+            // detaches itself, as Mono raises Load again after the pop-up closes.
+            EventHandler load = null;
+            this.Load += load = (s, e) =>
             {
+                this.Load -= load;
                 job.Invoke(this);
                 // With closeDialog false the pop-up stays open after the job and the user has to
                 // close it.

@@ -120,7 +120,9 @@ namespace LawOfficeUICommon.Controls
 
         public void LoadXmlFile(string file)
         {
-
+            var doc = new XmlDocument();
+            doc.Load(file);
+            LoadXml(doc, null);
         }
 
         /// <summary>

@@ -12,17 +12,9 @@ namespace CustomValidation
     public abstract class BaseValidator
     {
         private readonly ErrorProvider errorProvider = new ErrorProvider { BlinkStyle = ErrorBlinkStyle.NeverBlink };
-        private Control controlToValidate;
 
-        public Control ControlToValidate
-        {
-            get { return controlToValidate; }
-            set
-            {
-                if (controlToValidate != null && controlToValidate != value) errorProvider.SetError(controlToValidate, "");
-                controlToValidate = value;
-            }
-        }
+        /// <summary>Each control validated keeps its own error until it is validated again and found valid.</summary>
+        public Control ControlToValidate { get; set; }
 
         public string ErrorMessage { get; set; }
         public Icon Icon { get { return errorProvider.Icon; } set { errorProvider.Icon = value; } }

@@ -109,6 +109,21 @@ namespace LawOfficeUserInterface.Tests
         }
 
         [Fact]
+        public void RowSelectOnAHierarchicalGridKeepsRootNeighbours()
+        {
+            var grid = PedidosGrid(new GridEX(), false,
+                new Pedido { Nome = "1", Tipo = "A", Itens = new List<Pedido> { new Pedido { Nome = "1.1" } } },
+                new Pedido { Nome = "2", Tipo = "B" });
+            GridRowSelect.Select(grid, "Tipo", "B");
+            var select = new GridRowSelect(grid, "Tipo", null, true);
+
+            grid.DataSource = new[] { new Pedido { Nome = "1", Tipo = "A" } };
+
+            Assert.True(select.ReSelect2());
+            Assert.Equal("A", grid.GetRow().Cells["Tipo"].Value);
+        }
+
+        [Fact]
         public void GroupsAreCleared()
         {
             var pedidos = new[] { new Pedido { Nome = "a", Tipo = "A" }, new Pedido { Nome = "b", Tipo = "B" }, new Pedido { Nome = "c", Tipo = "A" } };

@@ -187,7 +187,7 @@ namespace LawOfficeUserInterface.Tests
         {
             using (new BrazilianCulture())
             {
-                var grid = LancamentosGrid(new Lancamento { Credito = 1, Obs = "ok" }, new Lancamento { Credito = credito, Obs = obs });
+                var grid = LancamentosGrid(new Lancamento { Credito = 1, Obs = "ok" }, new Lancamento { Credito = credito, Obs = obs }, new Lancamento { Credito = credito, Obs = obs });
                 var range = (GridExColumnRangeValidation)grid.RootTable.Columns["Credito"];
                 var required = (GridExTextBoxMultiLineColumn)grid.RootTable.Columns["Obs"];
                 range.RangeValidator.MinimumValue = "0";
@@ -196,6 +196,11 @@ namespace LawOfficeUserInterface.Tests
 
                 Assert.Equal(credito >= 0, range.RangeValidator.IsValid);
                 Assert.Equal(obs.Trim() != "", required.ReqField.IsValid);
+                var errors = typeof(CustomValidation.BaseValidator).GetField("errorProvider", BindingFlags.NonPublic | BindingFlags.Instance);
+                bool[] Icons(CustomValidation.BaseValidator v, GridEXColumnValidationBase c) => Enumerable.Range(0, 3)
+                    .Select(i => ((ErrorProvider)errors.GetValue(v)).GetError(c.getLabelFromRow(i, grid)) != "").ToArray();
+                Assert.Equal(new[] { false, credito < 0, credito < 0 }, Icons(range.RangeValidator, range));
+                Assert.Equal(new[] { false, obs.Trim() == "", obs.Trim() == "" }, Icons(required.ReqField, required));
                 var cell = grid.GetCellBounds(1, required);
                 if (!valid && credito >= 0)
                 {
@@ -217,10 +222,12 @@ namespace LawOfficeUserInterface.Tests
                 grid.Row = 0;
                 grid.CurrentColumn = grid.RootTable.Columns["Obs"];
                 string shown = null;
+                bool inside = false;
                 using (var closer = new ModalCloser(f =>
                 {
                     var box = Find<TextBox>(f).First(t => t.Multiline);
                     shown = f.Text + ":" + box.Text;
+                    inside = Find<Button>(f).All(b => f.RectangleToScreen(f.ClientRectangle).Contains(b.RectangleToScreen(b.ClientRectangle)));
                     box.Text = "linha 1\r\nlinha 2";
                     Find<Button>(f).First(b => b.Text == "OK").PerformClick();
                 }))
@@ -228,6 +235,7 @@ namespace LawOfficeUserInterface.Tests
                         .Invoke(grid, new object[] { EventArgs.Empty });
 
                 Assert.Equal("Edição de Texto - Obs:antigo", shown);
+                Assert.True(inside);
                 Assert.Equal("linha 1\r\nlinha 2", grid.GetRow(0).Cells["Obs"].Value);
                 grid.Row = 1;
                 Assert.Equal("linha 1\r\nlinha 2", rows[0].Obs);

@@ -48,7 +48,7 @@ namespace LawOfficeUserInterface.Tests
             {
                 new Lancamento { Descricao = "a", Valor = 10.50m, Parcelas = new[] { new Parcela { Moeda = Moeda.Real, Valor = 10 }, new Parcela { Moeda = Moeda.Dolar, Valor = 5 } } },
                 new Lancamento { Descricao = "b", Valor = decimal.MinValue, Parcelas = new[] { new Parcela { Moeda = Moeda.Real, Valor = 2.5m } } },
-                new Lancamento { Descricao = "c", Valor = 4.25m },
+                new Lancamento { Descricao = "c", Valor = 4.25m, Parcelas = new[] { new Parcela { Moeda = Moeda.Euro, Valor = 3 } } },
             };
         }
 
@@ -114,8 +114,10 @@ namespace LawOfficeUserInterface.Tests
                 grid.DataSource = Lancamentos();
 
                 var linhas = ((string)Total(total, "Descricao")).Split(new[] { Environment.NewLine }, StringSplitOptions.None);
-                Assert.Equal(new[] { "R$ 12,50", "US$ 5,00" }, linhas.OrderBy(l => l));
-                Assert.Equal(2, total.GridTotalRow.RootTable.Columns["Descricao"].MaxLines);
+                Assert.Equal(new[] { "R$ 12,50", "US$ 5,00", "€ 3,00" }, linhas.OrderBy(l => l, StringComparer.Ordinal));
+                Assert.Equal(3, total.GridTotalRow.RootTable.Columns["Descricao"].MaxLines);
+                var celula = total.GridTotalRow.GetCellBounds(0, total.GridTotalRow.RootTable.Columns["Descricao"]);
+                Assert.Equal(3, celula.Height / total.GridTotalRow.Font.Height);
                 Assert.Equal(1, resized);
                 Assert.True(total.GridTotalHeight > 22);
             }

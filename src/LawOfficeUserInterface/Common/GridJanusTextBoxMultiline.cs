@@ -23,11 +23,11 @@ namespace LawOfficeUserInterface.Common
             btnOK = new Button { Text = "OK", Anchor = AnchorStyles.Right | AnchorStyles.Top, Location = new Point(230, 6) };
             btnCancelar = new Button { Text = "Cancelar", Anchor = AnchorStyles.Right | AnchorStyles.Top, Location = new Point(315, 6) };
             var painel = new Panel { Dock = DockStyle.Bottom, Height = 36 };
-            painel.Controls.Add(btnOK);
-            painel.Controls.Add(btnCancelar);
             Controls.Add(txtTexto);
             Controls.Add(painel);
             Size = new Size(400, 200);
+            painel.Controls.Add(btnOK);
+            painel.Controls.Add(btnCancelar);
             btnOK.Click += btnOK_Click;
             btnCancelar.Click += btnCancelar_Click;
         }

@@ -34,8 +34,8 @@ namespace LawOfficeUserInterface.Helpers
         }
 
         /// <summary>
-        /// Also stores the key values of up to five following root-level rows and up to five
-        /// preceding rows, so a nearby row can be selected when the original one is gone. Ten slots
+        /// Also stores the key values of up to five following and up to five preceding root-level
+        /// rows, so a nearby row can be selected when the original one is gone. Ten slots
         /// cover both directions.
         /// </summary>
         public GridRowSelect(GridEX gridControl, string columnKey, UserControlBase container, bool selectedPreviousOrNext)
@@ -64,11 +64,11 @@ namespace LawOfficeUserInterface.Helpers
 
                 if (row > 0)
                 {
-                    // Preceding rows are not filtered by hierarchy level, unlike the following
-                    // rows.
                     for (int i = row - 1; i >= row - 5; i--)
                     {
-                        if (i >= 0)
+                        if (i >= 0
+                            && (!gridControl.Hierarchical
+                            || gridControl.GetRow(i).Table.HierarchyLevel == 0))
                         {
                             _valuePreviousNext[count2++] = gridControl.GetRow(i).Cells[_columnKey].Value;
                         }

@@ -573,7 +573,7 @@ namespace Janus.Windows.GridEX
                 OnSortKeysChanged(EventArgs.Empty);
                 return;
             }
-            int i = firstShown + (e.Y - RowsTop) / RowHeight;
+            int i = RowAt(e.Y);
             if (i >= shown.Count) return;
             var column = ColumnAt(shown[i].Table, e.X);
             Row = i;
@@ -584,7 +584,7 @@ namespace Janus.Windows.GridEX
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
-            int i = firstShown + (e.Y - RowsTop) / RowHeight;
+            int i = RowAt(e.Y);
             var r = e.Y >= RowsTop ? GetRow(i) : null;
             var cell = r == null ? null : r.Cells[ColumnAt(r.Table, e.X)];
             string text = cell == null ? null : cell.ToolTipText;
@@ -661,8 +661,30 @@ namespace Janus.Windows.GridEX
         private int RowsWidth { get { return ClientSize.Width - (scrollBar.Visible ? scrollBar.Width : 0); } }
         private int VisibleRowCount { get { return Math.Max(1, (ClientSize.Height - RowsTop) / RowHeight - (totalRow != null ? 1 : 0)); } }
 
+        /// <summary>
+        /// A row is one line high, or as many lines as its tallest cell of a WordWrap column takes
+        /// at the column's width, up to the column's MaxLines.
+        /// </summary>
+        private int HeightOf(GridEXRow r)
+        {
+            int lines = 1;
+            foreach (var p in ColumnBounds(r.Table, 0))
+                if (p.Key.WordWrap && p.Key.MaxLines > 1)
+                    lines = Math.Max(lines, Math.Min(p.Key.MaxLines, (TextRenderer.MeasureText(r.Cells[p.Key].Text, Font,
+                        new Size(Math.Max(p.Value.Width - 4, 1), 0), TextFormatFlags.WordBreak).Height + Font.Height - 1) / Font.Height));
+            return RowHeight + (lines - 1) * Font.Height;
+        }
+
+        /// <summary>Position of the shown row at a height in the grid (RowCount below the last row).</summary>
+        private int RowAt(int y)
+        {
+            int i = firstShown;
+            for (y -= RowsTop; i < shown.Count && y >= HeightOf(shown[i]); i++) y -= HeightOf(shown[i]);
+            return i;
+        }
+
         /// <summary>Left edge and width of each shown column of a table (scaled to fit with ColumnAutoResize).</summary>
-        private IEnumerable<KeyValuePair<GridEXColumn, Rectangle>> ColumnBounds(GridEXTable table, int y)
+        private IEnumerable<KeyValuePair<GridEXColumn, Rectangle>> ColumnBounds(GridEXTable table, int y, int height = 0)
         {
             var columns = table.VisibleColumns.ToList();
             int x = table.HierarchyLevel * Indent;
@@ -671,7 +693,7 @@ namespace Janus.Windows.GridEX
             foreach (var c in columns)
             {
                 int w = (int)(c.Width * scale);
-                yield return new KeyValuePair<GridEXColumn, Rectangle>(c, new Rectangle(x, y, w, RowHeight));
+                yield return new KeyValuePair<GridEXColumn, Rectangle>(c, new Rectangle(x, y, w, height > 0 ? height : RowHeight));
                 x += w;
             }
         }
@@ -686,8 +708,10 @@ namespace Janus.Windows.GridEX
         {
             var r = GetRow(position);
             if (r == null || column == null) return Rectangle.Empty;
-            int y = RowsTop + (position - firstShown) * RowHeight;
-            return ColumnBounds(r.Table, y).Where(p => p.Key == column).Select(p => p.Value).FirstOrDefault();
+            int y = RowsTop;
+            for (int i = firstShown; i < position; i++) y += HeightOf(shown[i]);
+            for (int i = position; i < firstShown; i++) y -= HeightOf(shown[i]);
+            return ColumnBounds(r.Table, y, HeightOf(r)).Where(p => p.Key == column).Select(p => p.Value).FirstOrDefault();
         }
 
         protected override void OnFontChanged(EventArgs e)
@@ -719,7 +743,7 @@ namespace Janus.Windows.GridEX
                     DrawText(g, p.Key.Caption, Font, p.Value, ForeColor, p.Key.HeaderAlignment);
                 }
             int y = RowsTop;
-            for (int i = firstShown; i < shown.Count && y < ClientSize.Height; i++, y += RowHeight)
+            for (int i = firstShown; i < shown.Count && y < ClientSize.Height; y += HeightOf(shown[i]), i++)
                 PaintRow(g, shown[i], i, y);
             if (totalRow != null) PaintRow(g, totalRow, -1, y);
             if (BorderStyle == BorderStyle.Fixed3D) ControlPaint.DrawBorder3D(g, ClientRectangle);
@@ -734,14 +758,15 @@ namespace Janus.Windows.GridEX
             Color back = selected ? SystemColors.Highlight : r.RowType != RowType.Record ? SystemColors.Control
                 : style.BackColor.IsEmpty ? BackColor : style.BackColor;
             Color fore = selected ? SystemColors.HighlightText : style.ForeColor.IsEmpty ? ForeColor : style.ForeColor;
-            var line = new Rectangle(r.Table.HierarchyLevel * Indent, y, RowsWidth, RowHeight);
+            int height = HeightOf(r);
+            var line = new Rectangle(r.Table.HierarchyLevel * Indent, y, RowsWidth, height);
             using (var brush = new SolidBrush(back)) g.FillRectangle(brush, line);
             if (r.RowType == RowType.GroupHeader)
             {
                 var c = r.GroupColumn;
                 DrawText(g, (c.DefaultGroupPrefix ?? c.Caption + ":") + " " + r.Cells[c].Text, Font, line, fore, TextAlignment.Near);
             }
-            foreach (var p in ColumnBounds(r.Table, y))
+            foreach (var p in ColumnBounds(r.Table, y, height))
             {
                 var cell = r.Cells[p.Key];
                 if (r.RowType == RowType.GroupHeader && (p.Key == r.GroupColumn || p.Key.AggregateFunction == AggregateFunction.None))
@@ -761,20 +786,22 @@ namespace Janus.Windows.GridEX
                 var textBounds = p.Value;
                 if (cell.Image != null)
                 {
-                    g.DrawImage(cell.Image, p.Value.X + 2, p.Value.Y + (RowHeight - 16) / 2, 16, 16);
+                    g.DrawImage(cell.Image, p.Value.X + 2, p.Value.Y + (height - 16) / 2, 16, 16);
                     textBounds = new Rectangle(textBounds.X + 18, textBounds.Y, textBounds.Width - 18, textBounds.Height);
                 }
+                bool wrap = p.Key.WordWrap && p.Key.MaxLines > 1;
+                if (wrap) textBounds.Inflate(0, -Math.Max(0, height - RowHeight - (p.Key.MaxLines - 1) * Font.Height) / 2);
                 if (r.RowType != RowType.GroupHeader || p.Key.AggregateFunction != AggregateFunction.None)
-                    DrawText(g, cell.Text, font, textBounds, cellFore, p.Key.TextAlignment);
-                g.DrawLine(SystemPens.ControlLight, p.Value.Right - 1, y, p.Value.Right - 1, y + RowHeight - 1);
+                    DrawText(g, cell.Text, font, textBounds, cellFore, p.Key.TextAlignment, wrap);
+                g.DrawLine(SystemPens.ControlLight, p.Value.Right - 1, y, p.Value.Right - 1, y + height - 1);
             }
             if (GridLines != GridLines.Vertical)
-                g.DrawLine(SystemPens.ControlLight, line.Left, y + RowHeight - 1, line.Right, y + RowHeight - 1);
+                g.DrawLine(SystemPens.ControlLight, line.Left, y + height - 1, line.Right, y + height - 1);
         }
 
-        private static void DrawText(Graphics g, string text, Font font, Rectangle bounds, Color color, TextAlignment alignment)
+        private static void DrawText(Graphics g, string text, Font font, Rectangle bounds, Color color, TextAlignment alignment, bool wrap = false)
         {
-            var flags = TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis
+            var flags = TextFormatFlags.VerticalCenter | (wrap ? TextFormatFlags.WordBreak : TextFormatFlags.SingleLine) | TextFormatFlags.EndEllipsis
                         | (alignment == TextAlignment.Far ? TextFormatFlags.Right
                            : alignment == TextAlignment.Center ? TextFormatFlags.HorizontalCenter : TextFormatFlags.Left);
             TextRenderer.DrawText(g, text, font, Rectangle.Inflate(bounds, -2, 0), color, flags);

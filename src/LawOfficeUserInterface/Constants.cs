@@ -62,9 +62,9 @@ namespace LawOfficeUserInterface
                     }
                     catch (System.Exception erro)
                     {
-                        uriBuilder.Scheme = "http";
-                        uriRetaguarda = uriBuilder.Uri;
-                        continue;
+                        // A failed HTTPS check keeps the address as given; it never falls back to
+                        // plain HTTP.
+                        break;
                     }
                 }
                 break;
@@ -83,19 +83,21 @@ namespace LawOfficeUserInterface
 
                 try
                 {
-                    HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse();
-                    Console.WriteLine("Resultado da consulta: StatusCode = {0}", httpResponse.StatusCode);
-                    if (httpResponse.StatusCode != HttpStatusCode.OK)
-                        return false;
+                    using (HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse())
+                    {
+                        Console.WriteLine("Resultado da consulta: StatusCode = {0}", httpResponse.StatusCode);
+                        if (httpResponse.StatusCode != HttpStatusCode.OK)
+                            return false;
+                    }
                 }
                 catch (WebException webException)
                 {
+                    // A certificate that fails validation makes the server invalid; the check
+                    // does not fall back to plain HTTP.
                     if (webException.Status == WebExceptionStatus.TrustFailure && isHTTPS)
                     {
-                        url = url.Replace("https://", "http://");
-                        Console.WriteLine("Não foi possível se conectar utilizando HTTPS, tentando novamente com HTTP: Url = {0}", url);
-                        isHTTPS = false;
-                        continue;
+                        Console.WriteLine("Não foi possível se conectar utilizando HTTPS, o certificado do servidor não é válido: Url = {0}", url);
+                        return false;
                     }
                     Console.WriteLine("Ocorreu um erro: Status = {0}; Detalhes = {1}", webException.Status, webException.Message);
                     return false;

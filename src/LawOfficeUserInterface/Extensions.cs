@@ -28,7 +28,9 @@ namespace LawOfficeUserInterface
                 PropertyInfo[] properties = _this.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);
                 foreach (PropertyInfo prop in properties)
                 {
-                    if (prop.CanWrite)
+                    // Only a public setter can be called here; a property with a non-public
+                    // setter keeps its value.
+                    if (prop.GetSetMethod() != null)
                     {
                         var attrs =
                            prop.GetCustomAttributes(typeof(DefaultValueAttribute), false)

@@ -449,7 +449,7 @@ namespace LawOfficeUserInterface
 
             foreach (var l in this.GetRows())
                 if (l.Position != r)
-                    maxValor += (decimal)l.Cells[Col].Value;
+                    maxValor += l.Cells[Col].Value == null ? decimal.Zero : (decimal)l.Cells[Col].Value;
 
 
             return 100 - maxValor;
@@ -577,8 +577,8 @@ namespace LawOfficeUserInterface
                 else if (CurrentColumn.Key == _keyv)
                 {
                     // Rounded to four places before ×100, so the percent keeps two decimals:
-                    // 333.33 of 1000 gives 33.33%.
-                    decimal porcentagem = Math.Round(decimal.Divide(Convert.ToDecimal(this.EditTextBox.Text.Trim()), ValorInteiroComCambio), 4);//Recupera o valor do percentual
+                    // 333.33 of 1000 gives 33.33%. A zero total gives zero percent.
+                    decimal porcentagem = ValorInteiroComCambio == decimal.Zero ? decimal.Zero : Math.Round(decimal.Divide(Convert.ToDecimal(this.EditTextBox.Text.Trim()), ValorInteiroComCambio), 4);//Recupera o valor do percentual
                     porcentagem = decimal.Multiply(porcentagem, 100);
 
                     //Cola no campo de coluna valor

@@ -263,11 +263,15 @@ namespace LawOfficeUserInterface
         public void addVScrollValue(int value)
         {
             VScrollBar vscroll = this.getVScrollBar();
-            // A hidden bar is left alone. The sum is capped at Maximum: Value 90 plus 20 with
-            // Maximum 100 gives 100.
+            // A hidden bar is left alone. The sum is kept between Minimum and Maximum: Value 90
+            // plus 20 with Maximum 100 gives 100.
             if ((vscroll != null) && (vscroll.Visible))
             {
-                if (vscroll.Value + value <= vscroll.Maximum)
+                if (vscroll.Value + value < vscroll.Minimum)
+                {
+                    vscroll.Value = vscroll.Minimum;
+                }
+                else if (vscroll.Value + value <= vscroll.Maximum)
                 {
                     vscroll.Value = vscroll.Value + value;
                 }
@@ -321,20 +325,18 @@ namespace LawOfficeUserInterface
 
             foreach (Node n in nodes)
             {				
-                if (n.Tag != null)
+                // The children of an untagged node are searched as well.
+                if (n.Tag != null && n.Tag.ToString().CompareTo(searchString) == 0)
                 {
-                    if (n.Tag.ToString().CompareTo(searchString) == 0)
+                    return n;
+                }
+                else if (n.Nodes.Count > 0)
+                {
+                    Node find;
+                    find = FindNode(n.Nodes, searchString);
+                    if (find != null)
                     {
-                        return n;
-                    }
-                    else if (n.Nodes.Count > 0)
-                    {
-                        Node find;
-                        find = FindNode(n.Nodes, searchString);
-                        if (find != null)
-                        {
-                            return find;
-                        }
+                        return find;
                     }
                 }
             }

@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using LawOfficeUserInterface.Helpers;
+using LawOfficeUserInterface.Templates;
 using Xunit;
 
 namespace LawOfficeUserInterface.Tests
@@ -70,6 +71,33 @@ namespace LawOfficeUserInterface.Tests
                 Assert.True(form.IsDisposed);
                 Assert.Equal(new[] { "Processo Delete IHave 5 own thread" }, list.Refreshes);
                 Assert.Empty(record.Refreshes);
+            }
+        }
+
+        [Fact]
+        public void DeletingARecordShownInAPreviewClearsThePreviewOnItsThread()
+        {
+            using (new HostWindow())
+            using (var form = new Form())
+            {
+                var template = new ViewTemplate();
+                form.Controls.Add(template);
+                form.Show();
+                template.PreviewVisible = true;
+                var preview = new TestListView();
+                var record = new Screen();
+                preview.Controls.Add(record);
+                template.Preview = preview;
+                var thread = System.Threading.Thread.CurrentThread;
+                bool ownThread = false;
+                preview.Disposed += (s, e) => ownThread = System.Threading.Thread.CurrentThread == thread;
+                CascadeUpdater<Apagados>.IAm(record, Apagados.Processo, 6);
+
+                CascadeUpdater<Apagados>.IDeleted(Apagados.Processo, 6);
+                MessageLoop.Run(900);
+
+                Assert.Null(template.Preview);
+                Assert.True(ownThread);
             }
         }
     }

@@ -66,6 +66,24 @@ namespace LawOfficeUserInterface.Tests
         }
 
         [Fact]
+        public void ColoursSetAtRunTimeRepaintThePanel()
+        {
+            using (var form = new System.Windows.Forms.Form())
+            using (var painel = Painel())
+            {
+                form.Controls.Add(painel);
+                form.Show();
+                int invalidados = 0, mudancas = 0;
+                painel.Invalidated += (s, e) => invalidados++;
+                painel.BackColorChanged += (s, e) => mudancas++;
+                painel.BackColor2 = Color.White;
+                Assert.Equal(1, invalidados);
+                painel.BackColor = Color.Green;
+                Assert.Equal(1, mudancas);
+            }
+        }
+
+        [Fact]
         public void WithoutInnerBorderTheGradientFillsInsideTheBorder()
         {
             using (var painel = Painel())

@@ -17,6 +17,7 @@ namespace LawOfficeUserInterface.Tests
             [DefaultValue(30)] public int Prazo { get; set; }
             [DefaultValue("SP")] public string Uf { get; set; }
             [DefaultValue(10)] public int Linhas { get; set; }
+            [DefaultValue(2)] public int Versao { get; private set; }
             public string Livre { get; set; }
         }
 

@@ -12,7 +12,7 @@ namespace LawOfficeUserInterface.Tests
         public class Parcela
         {
             public string Nome { get; set; }
-            public decimal Percentual { get; set; }
+            public decimal? Percentual { get; set; }
             public decimal Valor { get; set; }
         }
 
@@ -209,6 +209,24 @@ namespace LawOfficeUserInterface.Tests
                 Assert.Equal(12.5m, grid.GetRow(0).Cells["Percentual"].Value);
                 Assert.Equal("12,50", grid.GetRow(0).Cells["Percentual"].Text);
                 Assert.Equal(208.34m, grid.Restante);
+            }
+        }
+
+        [Fact]
+        public void TypingBesideAnEmptyPercentOrOverAZeroTotalFillsTheOtherCell()
+        {
+            using (new BrazilianCulture())
+            {
+                var grid = Grid(true);
+                parcelas[2].Percentual = null;
+                EditaLimpo(grid, "Percentual");
+                Type(grid, "1000");
+                Assert.Equal(100m, Valores(grid)[0]);
+
+                grid.ValorInteiro = 0;
+                EditaLimpo(grid, "Valor");
+                Type(grid, "100");
+                Assert.Equal(0m, grid.GetRow(0).Cells["Percentual"].Value);
             }
         }
 

@@ -218,8 +218,9 @@ namespace LawOfficeUserInterface.Tests
                 using (var closer = new ModalCloser())
                 {
                     grid.ExportxlsxFile(file);
-                    // Mono cannot open a document with Process.Start: the code's box appears.
-                    Assert.Equal(new[] { "Specified Path Does Not Exist" }, closer.Texts);
+                    // Mono cannot open a document with Process.Start: the code's box tells why.
+                    var erro = Assert.Throws<System.ComponentModel.Win32Exception>(() => System.Diagnostics.Process.Start(file));
+                    Assert.Equal(new[] { erro.Message }, closer.Texts);
                 }
                 using (var workbook = new XLWorkbook(file))
                 {
@@ -234,6 +235,21 @@ namespace LawOfficeUserInterface.Tests
             {
                 File.Delete(file);
             }
+        }
+
+        [Fact]
+        public void EachExportCommandWritesAFileOfItsOwnInTheTempFolder()
+        {
+            InfragisticsExportGrid grid = Show(ReportXml());
+            string[] antes = Directory.GetFiles(Path.GetTempPath(), "*.xlsx");
+            using (new ModalCloser())
+            {
+                Click(grid, "cmdExportar");
+                Click(grid, "cmdExportar");
+            }
+            List<string> novos = Directory.GetFiles(Path.GetTempPath(), "*.xlsx").Except(antes).ToList();
+            novos.ForEach(File.Delete);
+            Assert.Equal(2, novos.Count);
         }
     }
 }

@@ -134,8 +134,12 @@ namespace LawOfficeUserInterface.Tests
             var tree = new LawOfficeTree();
             tree.Nodes.Add(new Node("2") { Tag = 2 });
             tree.Nodes.Add(top);
+            Node underUntagged = new Node("3.1") { Tag = 31 }, untagged = new Node("3");
+            untagged.Nodes.Add(underUntagged);
+            tree.Nodes.Add(untagged);
 
             Assert.Same(deep, tree.FindByTag("111"));
+            Assert.Same(underUntagged, tree.FindByTag("31"));
             Assert.Same(mid, tree.FindByTag(top, "11"));
             Assert.Null(tree.FindByTag(mid, "11"));
             Assert.Null(tree.FindByTag("3"));

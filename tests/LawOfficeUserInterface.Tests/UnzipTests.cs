@@ -92,6 +92,7 @@ namespace LawOfficeUserInterface.Tests
             Assert.Throws<FileNotFoundException>(() => extrator.ExtractFilesTo(arquivo, pasta));
             Assert.NotNull(fim);
             Assert.False(fim.Cancelled);
+            Assert.IsType<FileNotFoundException>(fim.Error);
         }
     }
 }

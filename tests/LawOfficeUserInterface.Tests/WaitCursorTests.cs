@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using CalteNix.WaitCursor;
 using Janus.Windows.UI.CommandBars;
@@ -43,6 +45,13 @@ namespace LawOfficeUserInterface.Tests
                 Application.DoEvents();
         }
 
+        // The monitor's own thread ends once the monitor is disposed.
+        static void AssertThreadEnds(object monitor)
+        {
+            var thread = (Thread)monitor.GetType().GetField("_monitorThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(monitor);
+            Assert.True(thread.Join(2000));
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
@@ -71,7 +80,9 @@ namespace LawOfficeUserInterface.Tests
                 Assert.Equal(Cursors.Default, shown());
                 Assert.Equal(waits, CursorHelper.CountWait);
                 lock (refreshes) Assert.Equal(new object[] { monitor, Cursors.Default }, refreshes[refreshes.Count - 1]);
+                Thread.Sleep(100); // the loop is parked on its event
                 monitor.Dispose();
+                AssertThreadEnds(monitor);
             }
         }
 
@@ -103,6 +114,7 @@ namespace LawOfficeUserInterface.Tests
                     monitor.Finish();
                     Assert.Equal(Cursors.IBeam, panel.Cursor);
                     monitor.Dispose();
+                    AssertThreadEnds(monitor);
                 }
             }
             finally

@@ -46,6 +46,8 @@ namespace CalteNix.WaitCursor
             _monitorThread = new Thread(CallbackThread);
             _monitorThread.Name = GetType().Name + " DelayedCallback Thread";
             _monitorThread.IsBackground = true;
+            if (enabled)
+                Start();
         }
 
         public StCurrentCursorMonitor(Cursor newCursor, TimeSpan delay, T ctrl)
@@ -128,6 +130,9 @@ namespace CalteNix.WaitCursor
                 }
             }
             _disposed = true;
+            // Wakes a loop parked on the event, so it sees the flag and ends.
+            if (bDisposing)
+                _resetEvent.Set();
         }
 
         /// <summary>

@@ -137,12 +137,15 @@ namespace CalteNix.WaitCursor
                 }
             }
             _disposed = true;
+            // Wakes a waiting loop, so it sees the flag and ends.
+            if (bDisposing)
+                _resetEvent.Set();
         }
 
         private void CallbackThread()
         {
-            // Each wake applies the cursor at most once. The disposed flag is checked only after a
-            // wake.
+            // Each wake applies the cursor at most once. The disposed flag is checked after each
+            // wake; Dispose wakes the loop too.
             do
             {
                 if (Enabled)
@@ -176,7 +179,12 @@ namespace CalteNix.WaitCursor
                 if (GetControlCursor() != this.Cursor)
                 {
                     ChangeCursor(sender, Cursor);
-                    EnabledInAllForms = true;
+                    // Application.UseWaitCursor touches every open form, so it is set on the UI
+                    // thread.
+                    if (ControlToMonitor.InvokeRequired)
+                        ControlToMonitor.Invoke((MethodInvoker)(() => EnabledInAllForms = true));
+                    else
+                        EnabledInAllForms = true;
                 }
             }
         }

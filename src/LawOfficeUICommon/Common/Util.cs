@@ -507,7 +507,10 @@ namespace LawOfficeUICommon.Common
             DeleteObject(info.hbmMask);
             // Below 32 bits per pixel there is no alpha channel to recover.
             if (Image.GetPixelFormatSize(returnBitmap.PixelFormat) < 32)
+            {
+                returnBitmap.Dispose();
                 return ico.ToBitmap();
+            }
             BitmapData bitmapData;
             Rectangle bounds = new Rectangle(0, 0, returnBitmap.Width, returnBitmap.Height);
             bitmapData = returnBitmap.LockBits(bounds, ImageLockMode.ReadOnly, returnBitmap.PixelFormat);
@@ -532,10 +535,11 @@ namespace LawOfficeUICommon.Common
                 if (isAlphaBitmap) break;
             }
             returnBitmap.UnlockBits(bitmapData);
-            if (isAlphaBitmap)
-                return new Bitmap(returnBitmapCheck);
-            else
-                return new Bitmap(ico.ToBitmap());
+            // The copy is taken before the bitmap that owns the bits is released.
+            Bitmap alphaBitmap = isAlphaBitmap ? new Bitmap(returnBitmapCheck) : ico.ToBitmap();
+            returnBitmapCheck.Dispose();
+            returnBitmap.Dispose();
+            return alphaBitmap;
         }
 
         /// <summary>
@@ -548,9 +552,9 @@ namespace LawOfficeUICommon.Common
             // Only top-level *.dll files are listed, from the private bin path when set, otherwise
             // the base directory.
             String[] strAppAssemblies = Directory.GetFiles((AppDomain.CurrentDomain.RelativeSearchPath ?? AppDomain.CurrentDomain.BaseDirectory), "*.dll");
-            // This is a case-insensitive suffix match, so assembly must include ".dll". "Foo.dll"
-            // also matches "MyFoo.dll".
-            return (strAppAssemblies != null && strAppAssemblies.Length > 0) ? String.IsNullOrEmpty(strAppAssemblies.FirstOrDefault(item => item.EndsWith(assembly.ToLower(), StringComparison.InvariantCultureIgnoreCase))) == false : false;
+            // The file name is compared whole and case-insensitively, so assembly must include
+            // ".dll"; "Foo.dll" does not match "MyFoo.dll".
+            return (strAppAssemblies != null && strAppAssemblies.Length > 0) ? String.IsNullOrEmpty(strAppAssemblies.FirstOrDefault(item => Path.GetFileName(item).Equals(assembly, StringComparison.InvariantCultureIgnoreCase))) == false : false;
         }
 
         /// <summary>

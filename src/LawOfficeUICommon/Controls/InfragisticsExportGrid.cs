@@ -149,9 +149,9 @@ namespace LawOfficeUICommon.Controls
                 Process.Start(outputFile);
                 #endregion Export grid to Excel
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                MessageBox.Show("Specified Path Does Not Exist", "Invalid File Name");
+                MessageBox.Show(ex.Message, "Invalid File Name");
             }
         }
 
@@ -257,8 +257,9 @@ namespace LawOfficeUICommon.Controls
         /// </summary>
         private void cmdExportar_Click(object sender, Janus.Windows.UI.CommandBars.CommandEventArgs e)
         {
-            // Every export targets the same file in the application folder.
-            ExportxlsxFile(Application.StartupPath + @"\test.xlsx");
+            // Each export gets a file of its own in the user's temporary folder, which is
+            // writable wherever the application is installed.
+            ExportxlsxFile(Path.Combine(Path.GetTempPath(), "Relatorio_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".xlsx"));
         }
 
         private void cmdImprimir_Click(object sender, Janus.Windows.UI.CommandBars.CommandEventArgs e)

@@ -84,9 +84,10 @@ namespace LawOfficeUserInterface.Helpers
                 // within this delay tend to fall into the 1000 ms throttle window.
                 Thread.Sleep(500);
 
-                // Takes a snapshot array so registrations added or removed while this thread runs
-                // do not break the loops.
-                CurrentItens = Collection.Get(cascadeType);
+                // Takes a snapshot array, under the registry's lock, so registrations added or
+                // removed while this thread runs do not break the loops.
+                lock (typeof(CascadeUpdater<T>))
+                    CurrentItens = Collection.Get(cascadeType);
                 string infoDebug = "";
                 try
                 {
@@ -168,7 +169,7 @@ namespace LawOfficeUserInterface.Helpers
                                             }
                                             else
                                             {
-                                                ((ViewTemplate)((TORMETO.Framework.Windows.Forms.UserControlBase)control).GetNextParent(typeof(ViewTemplate))).Preview = null;
+                                                control.BeginInvoke((MethodInvoker)(() => ((ViewTemplate)((TORMETO.Framework.Windows.Forms.UserControlBase)control).GetNextParent(typeof(ViewTemplate))).Preview = null));
                                             }
                                         }
                                         catch (InvalidOperationException) { } // can be ignored

@@ -54,7 +54,7 @@ namespace LawOfficeUserInterface.Helpers
 
         private static void CreateSubKey(RegistryKey rKey, String key)
         {
-            rKey.CreateSubKey(key);
+            rKey.CreateSubKey(key).Close();
         }
     }
 }

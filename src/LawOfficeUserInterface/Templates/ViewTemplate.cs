@@ -407,6 +407,7 @@ namespace LawOfficeUserInterface.Templates
                     {
                         e.Graphics.DrawLine(pen, 0, 0, 0, uiPanPreviewContainer.Height);
                     }
+                    pen.Dispose();
                 }
             }
             catch (Exception ex)
@@ -423,6 +424,7 @@ namespace LawOfficeUserInterface.Templates
                 {
                     Pen pen = new Pen(Color.FromArgb(0, 45, 150), 1);
                     e.Graphics.DrawLine(pen, uiPanCharFilterContainer.Width - 1, 0, uiPanCharFilterContainer.Width - 1, uiPanCharFilterContainer.Height);
+                    pen.Dispose();
                 }
             }
             catch (Exception ex)

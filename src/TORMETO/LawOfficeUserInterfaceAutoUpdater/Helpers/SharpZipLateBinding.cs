@@ -36,6 +36,7 @@ namespace TORMETO.LawOfficeUserInterfaceAutoUpdater.Helpers
         public void ExtractFilesTo(string zipFileName, string outputPath)
         {
             bool asyncCompleted = true;
+            Exception error = null;
             try
             {
                 if (!this.hashInputStream)
@@ -94,7 +95,7 @@ namespace TORMETO.LawOfficeUserInterfaceAutoUpdater.Helpers
                                             myFileStream.Write(data, 0, size1);
                                             if (ExtractProgressChanged != null)
                                             {
-                                                ExtractProgressChanged(this, new System.ComponentModel.ProgressChangedEventArgs((int)((mySize + size1) * 100 / size), str));
+                                                ExtractProgressChanged(this, new System.ComponentModel.ProgressChangedEventArgs((int)((mySize + size1) * 100 / Math.Max(size, mySize + size1)), str));
                                             }
                                         }
                                         mySize += size1;
@@ -106,11 +107,16 @@ namespace TORMETO.LawOfficeUserInterfaceAutoUpdater.Helpers
                     }
                 }
             }
+            catch (Exception ex)
+            {
+                error = ex;
+                throw;
+            }
             finally
             {
                 if (ExtractFileCompleted != null)
                 {
-                    ExtractFileCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(null, asyncCompleted, null));
+                    ExtractFileCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(error, asyncCompleted, null));
                 }
             }
         }

@@ -28,7 +28,7 @@ namespace GrapeCity.ActiveAnalysis.Samples.Controls
         public override Color BackColor
         {
             get { return this._backColor1; }
-            set { this._backColor1 = value; if (this.DesignMode) Invalidate(); }
+            set { this._backColor1 = value; Invalidate(); OnBackColorChanged(EventArgs.Empty); }
         }
 
         [Category("Appearance")]
@@ -36,7 +36,7 @@ namespace GrapeCity.ActiveAnalysis.Samples.Controls
         public Color BackColor2
         {
             get { return this._backColor2; }
-            set { this._backColor2 = value; if (this.DesignMode) Invalidate(); }
+            set { this._backColor2 = value; Invalidate(); }
         }
         [Category("Appearance")]
         public LinearGradientMode GradientMode

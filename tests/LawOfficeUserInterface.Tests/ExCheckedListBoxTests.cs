@@ -30,6 +30,13 @@ namespace LawOfficeUserInterface.Tests
                 list.SetItemChecked(1, true);
                 Assert.True(list.IsValid());
                 Assert.Equal("", Erro(list));
+
+                list.SetItemChecked(1, false);
+                bool validating = false;
+                list.Validating += (s, e) => validating = true;
+                form.ValidateChildren();
+                Assert.True(validating);
+                Assert.Equal("Preenchimento Obrigatório!", Erro(list));
             }
         }
 

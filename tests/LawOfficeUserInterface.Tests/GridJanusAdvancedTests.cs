@@ -114,6 +114,10 @@ namespace LawOfficeUserInterface.Tests
         [InlineData(ELogicOperators.Logical_OR, 6, 3, "7")]
         [InlineData(ELogicOperators.Logical_XOR, 6, 3, "5")]
         [InlineData(ELogicOperators.Addition, "01:30", "00:45", "135")]
+        [InlineData(ELogicOperators.Addition, 5, 3, "8")]
+        [InlineData(ELogicOperators.Addition, "-5", "3", "-2")]
+        [InlineData(ELogicOperators.Addition, "1:30", "00:45", "135")]
+        [InlineData(ELogicOperators.Division, "10", "0", "0")]
         public void CalculationColumnRecomputesWhenAnOperandIsUpdated(ELogicOperators op, object a, object b, string expected)
         {
             using (new BrazilianCulture())
@@ -209,6 +213,17 @@ namespace LawOfficeUserInterface.Tests
                 }
                 if (!valid && credito < 0)
                     Assert.Equal(grid.GetCellBounds(1, range).Left, range.getLabelFromRow(1, grid).Left);
+            }
+        }
+
+        [Fact]
+        public void AMultiLineColumnNoLongerRequiredAcceptsAnEmptyCell()
+        {
+            using (new BrazilianCulture())
+            {
+                var grid = LancamentosGrid(new Lancamento { Credito = 1, Obs = "" });
+                ((GridExTextBoxMultiLineColumn)grid.RootTable.Columns["Obs"]).Required = false;
+                Assert.True(grid.IsValidate());
             }
         }
 

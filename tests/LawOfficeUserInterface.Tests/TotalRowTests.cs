@@ -94,6 +94,21 @@ namespace LawOfficeUserInterface.Tests
         }
 
         [Fact]
+        public void ABlankFirstColumnWithoutAFormatGivesABlankTotal()
+        {
+            var grid = DataGrid();
+            var total = new BottomTotalRowForJanus();
+            form.Controls.Add(total);
+            total.TotalRules.Add(new TotalRule { TargetColumnKey = "Valor", ParentGridSourceColumn2 = "Valor" });
+            total.grdDados = grid;
+            form.Show();
+
+            grid.DataSource = Lancamentos();
+
+            Assert.Equal("", Total(total, "Valor"));
+        }
+
+        [Fact]
         public void RowDataSumsOneLinePerKeyAndGrowTheRow()
         {
             using (new BrazilianCulture())

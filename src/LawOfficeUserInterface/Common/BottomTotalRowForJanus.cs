@@ -138,8 +138,8 @@ namespace LawOfficeUserInterface.Common
         {
             InitializeComponent();
             
-            // Only rules added through TotalRules.Add get this control as their totalGrid. Rules
-            // placed by Insert or by the indexer are not hooked.
+            // Rules placed through TotalRules.Add, Insert or the indexer get this control as their
+            // totalGrid.
             TotalRules.RuleAdded += new TotalRuleCollectionEvent(TotalRules_RuleAdded);
         }
 

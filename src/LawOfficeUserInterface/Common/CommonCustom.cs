@@ -448,7 +448,7 @@ namespace LawOfficeUserInterface.Common
                 }
                 else
                 {
-                    s = o.ToString();
+                    s = Convert.ToString(o);
                 }
                 // The line count is the number of '\n' plus one; Environment.NewLine contains
                 // '\n', so multi-line formats count correctly.
@@ -961,6 +961,7 @@ namespace LawOfficeUserInterface.Common
             // e.Cancel is never set, so focus can leave an invalid list; only the error icon is
             // shown.
             IsValid();
+            base.OnValidating(e);
         }
         
     }

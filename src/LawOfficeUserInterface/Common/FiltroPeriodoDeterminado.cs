@@ -129,12 +129,13 @@ namespace LawOfficeUserInterface.Common
         private void InitializeComponent()
         {
             Janus.Windows.GridEX.GridEXLayout cboPeriodo_DesignTimeLayout = new Janus.Windows.GridEX.GridEXLayout();
+            this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FiltroPeriodoDeterminado));
             this.tormetoLabel1 = new TORMETO.Framework.Windows.Forms.TORMETOLabel();
             this.cboPeriodo = new LawOfficeUserInterface.Common.ComboJanusAdvanced();
             this.btnFiltrar = new Janus.Windows.EditControls.UIButton();
             this.lblPeriodoEspecifico = new System.Windows.Forms.LinkLabel();
-            this.toolTip1 = new System.Windows.Forms.ToolTip();
+            this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.cboPeriodo)).BeginInit();
             this.SuspendLayout();
             // 

@@ -251,11 +251,11 @@ namespace LawOfficeUserInterface.Common
         #endregion
 
         /// <summary>
-        /// Keeps the end date's lower bound at the chosen start.
+        /// Keeps the end date's lower bound at the chosen start's day.
         /// </summary>
         private void cboInicio_ValueChanged(object sender, EventArgs e)
         {
-            cboFim.MinDate = cboInicio.Value;
+            cboFim.MinDate = cboInicio.Value.Date;
         }
 
         protected override CreateParams CreateParams

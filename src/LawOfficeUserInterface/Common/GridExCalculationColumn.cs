@@ -76,18 +76,19 @@ namespace LawOfficeUserInterface.Common
         object left = getNumberFromString(col1.Value);
         object right = getNumberFromString(col2.Value);
 
-        // Stays a double 0.0 if Operator matches no case, so no rounding is done.
+        // Stays a double 0.0 if Operator matches no case or a Division or Modulus has a zero right
+        // value, so no rounding is done.
         object result = 0.0;
         switch (_operator)
         {
           case ELogicOperators.Addition:
-            // The casts assume both operands came back as decimal; an int, double or null from
-            // getNumberFromString makes the unboxing throw, and Division or Modulus with a zero
-            // right value throws too.
-            result = (decimal)left + (decimal)right;
+            // Both operands are converted to decimal, whether getNumberFromString gave an int,
+            // a double or a decimal; a null operand counts as zero.
+            result = Convert.ToDecimal(left) + Convert.ToDecimal(right);
             break;
           case ELogicOperators.Division:
-            result = (decimal)left / (decimal)right;
+            if (Convert.ToDecimal(right) != 0)
+              result = Convert.ToDecimal(left) / Convert.ToDecimal(right);
             break;
           case ELogicOperators.Logical_AND:
             // The bitwise operators assume both operands are boxed ints.
@@ -100,17 +101,18 @@ namespace LawOfficeUserInterface.Common
             result = ((int)left) ^ ((int)right);
             break;
           case ELogicOperators.Modulus:
-            result = (decimal)left % (decimal)right;
+            if (Convert.ToDecimal(right) != 0)
+              result = Convert.ToDecimal(left) % Convert.ToDecimal(right);
             break;
           case ELogicOperators.Multiplication:
-            result = (decimal)left * (decimal)right;
+            result = Convert.ToDecimal(left) * Convert.ToDecimal(right);
             break;
           case ELogicOperators.Subtraction:
-            result = (decimal)left - (decimal)right;
+            result = Convert.ToDecimal(left) - Convert.ToDecimal(right);
             break;
           case ELogicOperators.Percent:
             // Percent takes right as a percentage of left: 200 and 15 give 30.
-            result = (decimal)left * ((decimal)right / 100.0m);
+            result = Convert.ToDecimal(left) * (Convert.ToDecimal(right) / 100.0m);
             break;
         }
         if (result is decimal)
@@ -153,9 +155,9 @@ namespace LawOfficeUserInterface.Common
         try
         {
           vlrint = BindCastHelper.CastToMessage(value, typeof(int));
-          // Only positive results are accepted from each cast; zero or negative values fall
-          // through to the next conversion.
-          if ((int)vlrint > 0)
+          // Only nonzero results are accepted from each cast; zero falls through to the next
+          // conversion.
+          if ((int)vlrint != 0)
           {
             return (int)vlrint;
           }
@@ -167,7 +169,7 @@ namespace LawOfficeUserInterface.Common
         try
         {
           vlrdecimal = BindCastHelper.CastToMessage(value, typeof(decimal));
-          if ((decimal)vlrdecimal > 0)
+          if ((decimal)vlrdecimal != 0)
           {
             return (decimal)vlrdecimal;
           }
@@ -181,7 +183,7 @@ namespace LawOfficeUserInterface.Common
           var timeTemp = ConvStdTimeToSec(value.ToString());
           if (timeTemp > 0)
           {
-            return Convert.ToDecimal(timeTemp/60);
+            return Convert.ToDecimal(timeTemp) / 60;
           }
           else if (TimeSpan.Parse(value.ToString())!=TimeSpan.Zero)
           {
@@ -215,22 +217,22 @@ namespace LawOfficeUserInterface.Common
     }
 
     /// <summary>
-    /// Expects two-digit fields: the regex allows one digit, but Substring reads fixed positions,
-    /// so "1:30" throws.
+    /// Fields of one or two digits, split at the colons, so "1:30" reads as "01:30".
     /// </summary>
     private int ConvStdTimeToSec(string time)
     {
       Regex regT = new Regex(@"^\d{1,2}\:\d{1,2}\:\d{1,2}$");
       Regex regM = new Regex(@"^\d{1,2}\:\d{1,2}$");
+      string[] campos = time.Split(':');
       if (regT.IsMatch(time))
       {
-        return int.Parse(time.Substring(0, 2)) * 3600 + int.Parse(time.Substring(3, 2)) * 60 + int.Parse(time.Substring(6, 2));
+        return int.Parse(campos[0]) * 3600 + int.Parse(campos[1]) * 60 + int.Parse(campos[2]);
 
       }
       else if (regM.IsMatch(time))
       {
         // A two-part value is read as hours and minutes.
-        return int.Parse(time.Substring(0, 2)) * 3600 + int.Parse(time.Substring(3, 2)) * 60 ;
+        return int.Parse(campos[0]) * 3600 + int.Parse(campos[1]) * 60 ;
       }
       return 0;
     }

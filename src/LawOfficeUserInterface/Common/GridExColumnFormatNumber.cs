@@ -129,7 +129,8 @@ namespace LawOfficeUserInterface.Common
       {
         // Any failure while formatting only breaks into an attached debugger; the edit text is
         // left as it is.
-        System.Diagnostics.Debugger.Break();
+        if (System.Diagnostics.Debugger.IsAttached)
+          System.Diagnostics.Debugger.Break();
       }
       
     }

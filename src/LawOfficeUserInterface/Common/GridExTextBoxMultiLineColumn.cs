@@ -145,11 +145,12 @@ namespace LawOfficeUserInterface.Common
     }
 
     /// <summary>
-    /// The cell value, not its displayed text, is checked; a null value counts as empty.
+    /// The cell value, not its displayed text, is checked; a null value counts as empty. A column
+    /// that is not Required is always valid.
     /// </summary>
     private bool isValid(int row)
     {
-      if (reqField == null)  
+      if (reqField == null || !Required)  
         return true;
 
       reqField.ControlToValidate = getLabelFromRow(row, base.GridEX);

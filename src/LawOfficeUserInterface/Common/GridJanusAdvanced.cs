@@ -1180,10 +1180,11 @@ namespace LawOfficeUserInterface.Common
 			{
 				for (int i = 0; i < _arrayOfToolTipColumns.Count; i++)
 				{
-					row.Cells[_arrayOfToolTipColumns[i]].ToolTipText
-						= WrapperText.GetText(Graphics.FromHwnd(Handle),
-											  (string)row.Cells[_arrayOfToolTipColumns[i]].Value,
-											  row.GridEX.Font, row.GridEX.Width);
+					using (Graphics g = Graphics.FromHwnd(Handle))
+						row.Cells[_arrayOfToolTipColumns[i]].ToolTipText
+							= WrapperText.GetText(g,
+												  (string)row.Cells[_arrayOfToolTipColumns[i]].Value,
+												  row.GridEX.Font, row.GridEX.Width);
 				}
 			}
 			else if (row.Table.Key != string.Empty && row.RowType == RowType.Record)
@@ -1209,10 +1210,11 @@ namespace LawOfficeUserInterface.Common
 					// Convert.ToString accepts non-string values.
 					if (row.Cells[x] != null)
 					{
-						row.Cells[x].ToolTipText
-						= WrapperText.GetText(Graphics.FromHwnd(Handle),
-											  Convert.ToString(row.Cells[x].Value),
-											  row.GridEX.Font, row.GridEX.Width);
+						using (Graphics g = Graphics.FromHwnd(Handle))
+							row.Cells[x].ToolTipText
+							= WrapperText.GetText(g,
+												  Convert.ToString(row.Cells[x].Value),
+												  row.GridEX.Font, row.GridEX.Width);
 					}
 				});
 			}
@@ -1297,10 +1299,11 @@ namespace LawOfficeUserInterface.Common
 			}
 			catch (Exception)
 			{
-				// On a parse failure, an attached debugger pauses here and the caller gets an
-				// empty string.
-				Debugger.Break();
-				return string.Empty;
+				// On a parse failure, an attached debugger pauses here and the caller gets the
+				// value back unformatted.
+				if (Debugger.IsAttached)
+					Debugger.Break();
+				return value;
 			}
 		}
 

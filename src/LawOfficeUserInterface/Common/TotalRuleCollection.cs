@@ -18,8 +18,8 @@ namespace LawOfficeUserInterface.Common
     public class TotalRuleCollection : CollectionBase
     {
         /// <summary>
-        /// Raised only by Add. Insert, Remove and the indexer setter do not raise it, yet the total
-        /// row relies on it to hook rules.
+        /// Raised by Add, Insert and the indexer setter, so the total row hooks every rule placed
+        /// here. Remove does not raise it.
         /// </summary>
         public event TotalRuleCollectionEvent RuleAdded; 
 
@@ -50,9 +50,12 @@ namespace LawOfficeUserInterface.Common
         /// <param name="rule"></param>
         public void Insert(int index, TotalRule rule)
         {
-            // Does not raise RuleAdded, so the inserted rule keeps whatever totalGrid it already
-            // had.
+            // Raises RuleAdded like Add, so the inserted rule is hooked to the total row.
             List.Insert(index, rule);
+            if (RuleAdded != null)
+            {
+                RuleAdded(rule);
+            }
         }
 
         /// <summary>
@@ -94,9 +97,8 @@ namespace LawOfficeUserInterface.Common
         public TotalRule this[int index]
         {
             get { return (TotalRule)List[index]; }
-            // Replacing a rule here raises no event, so the new rule is not hooked to the total
-            // row.
-            set { List[index] = value; }
+            // Replacing a rule here raises RuleAdded, so the new rule is hooked to the total row.
+            set { List[index] = value; if (RuleAdded != null) RuleAdded(value); }
         }
     }
 

@@ -70,7 +70,8 @@ namespace LawOfficeUserInterface.Common
     public static string GetText(String text, System.Drawing.Font f, int width)
     {
       //Cria um buffer para capturar o tamanho do Texto
-      System.Drawing.Graphics objGraphics = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1, System.Drawing.Imaging.PixelFormat.Format32bppArgb));
+      System.Drawing.Bitmap objBitmap = new System.Drawing.Bitmap(1, 1, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+      System.Drawing.Graphics objGraphics = System.Drawing.Graphics.FromImage(objBitmap);
       try
       {
         objGraphics.MeasureString(text, f, width, stringFormat);
@@ -81,6 +82,7 @@ namespace LawOfficeUserInterface.Common
       {
         if (objGraphics != null)
           objGraphics.Dispose();
+        objBitmap.Dispose();
       }
     }
 
@@ -108,13 +110,14 @@ namespace LawOfficeUserInterface.Common
     }
 
     /// <summary>
-    /// Header rows recurse into their children; records with children are handled per child row.
+    /// Group header rows recurse into their children; records with children are handled per
+    /// child row.
     /// </summary>
     public static void AjustaToolTipInGrid(GridEX grid, GridEXRow[] rows, GridEXColumn[] cols)
     {
       foreach (GridEXRow row in rows)
       {
-        if (row.RowType == RowType.ColumnHeader)
+        if (row.RowType == RowType.GroupHeader)
         {
           AjustaToolTipInGrid(grid, row.GetChildRows(), cols);
         }
@@ -133,8 +136,8 @@ namespace LawOfficeUserInterface.Common
     {
       foreach (GridEXColumn col in cols)
       {
-        // The Graphics from FromHwnd is not disposed here.
-        row.Cells[col].ToolTipText = GetText(System.Drawing.Graphics.FromHwnd(row.GridEX.Handle), (String)row.Cells[col].Value, row.GridEX.Font, row.GridEX.Width);
+        using (System.Drawing.Graphics g = System.Drawing.Graphics.FromHwnd(row.GridEX.Handle))
+          row.Cells[col].ToolTipText = GetText(g, (String)row.Cells[col].Value, row.GridEX.Font, row.GridEX.Width);
       }
     }
 
@@ -152,7 +155,8 @@ namespace LawOfficeUserInterface.Common
           if (subRow.Table.Key.Equals(col.Table.Key))
           {
             col.CellToolTip = CellToolTip.ShowOnHotCell;
-            subRow.Cells[col].ToolTipText = GetText(System.Drawing.Graphics.FromHwnd(row.GridEX.Handle), (String)subRow.Cells[col].Value, row.GridEX.Font, row.GridEX.Width);
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromHwnd(row.GridEX.Handle))
+              subRow.Cells[col].ToolTipText = GetText(g, (String)subRow.Cells[col].Value, row.GridEX.Font, row.GridEX.Width);
           }
         }
 

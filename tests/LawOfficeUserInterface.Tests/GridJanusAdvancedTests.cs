@@ -118,6 +118,7 @@ namespace LawOfficeUserInterface.Tests
         [InlineData(ELogicOperators.Addition, "-5", "3", "-2")]
         [InlineData(ELogicOperators.Addition, "1:30", "00:45", "135")]
         [InlineData(ELogicOperators.Division, "10", "0", "0")]
+        [InlineData(ELogicOperators.Logical_AND, "01:30", 7, "2")]
         public void CalculationColumnRecomputesWhenAnOperandIsUpdated(ELogicOperators op, object a, object b, string expected)
         {
             using (new BrazilianCulture())

@@ -91,14 +91,14 @@ namespace LawOfficeUserInterface.Common
               result = Convert.ToDecimal(left) / Convert.ToDecimal(right);
             break;
           case ELogicOperators.Logical_AND:
-            // The bitwise operators assume both operands are boxed ints.
-            result = ((int)left) & ((int)right);
+            // The bitwise operators convert both operands to int, whatever number they came as.
+            result = Convert.ToInt32(left) & Convert.ToInt32(right);
             break;
           case ELogicOperators.Logical_OR:
-            result = ((int)left) | ((int)right);
+            result = Convert.ToInt32(left) | Convert.ToInt32(right);
             break;
           case ELogicOperators.Logical_XOR:
-            result = ((int)left) ^ ((int)right);
+            result = Convert.ToInt32(left) ^ Convert.ToInt32(right);
             break;
           case ELogicOperators.Modulus:
             if (Convert.ToDecimal(right) != 0)

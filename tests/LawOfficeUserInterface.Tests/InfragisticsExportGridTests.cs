@@ -12,7 +12,7 @@ using Xunit;
 
 namespace LawOfficeUserInterface.Tests
 {
-    /// <summary>J24: the report grid, driven through its commands as the user clicks them.</summary>
+    /// <summary>The report grid, driven through its commands as the user clicks them.</summary>
     public class InfragisticsExportGridTests : System.IDisposable
     {
         private readonly List<Form> forms = new List<Form>();

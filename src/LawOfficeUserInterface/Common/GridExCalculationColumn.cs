@@ -32,8 +32,8 @@ namespace LawOfficeUserInterface.Common
     /// </summary>
     public ELogicOperators Operator { get { return _operator; } set { _operator = value; } }
 
-    GridEXCell col1;
-    GridEXCell col2;
+    GridEXCell leftCell;
+    GridEXCell rightCell;
 
     /// <summary>
     /// This field hides the base DecimalSize; rounding uses this value, defaulting to 2.
@@ -64,17 +64,17 @@ namespace LawOfficeUserInterface.Common
     #region IGridEXColumnFormat Members
     public void FormatText()
     {
-      col1 = base.GridEX.GetRow().Cells[_columnLeftKey];
-      col2 = base.GridEX.GetRow().Cells[_columnRightKey];
+      leftCell = base.GridEX.GetRow().Cells[_columnLeftKey];
+      rightCell = base.GridEX.GetRow().Cells[_columnRightKey];
 
-      if (col1 == null || col2 == null)
+      if (leftCell == null || rightCell == null)
         return;
 
       // Recomputes only when the current column is one of the operands or this column itself.
-      if (base.GridEX.Col == col1.Column.Index || base.GridEX.Col == col2.Column.Index || base.GridEX.Col == this.Index)
+      if (base.GridEX.Col == leftCell.Column.Index || base.GridEX.Col == rightCell.Column.Index || base.GridEX.Col == this.Index)
       {
-        object left = getNumberFromString(col1.Value);
-        object right = getNumberFromString(col2.Value);
+        object left = getNumberFromValue(leftCell.Value);
+        object right = getNumberFromValue(rightCell.Value);
 
         // Stays a double 0.0 if Operator matches no case or a Division or Modulus has a zero right
         // value, so no rounding is done.
@@ -82,7 +82,7 @@ namespace LawOfficeUserInterface.Common
         switch (_operator)
         {
           case ELogicOperators.Addition:
-            // Both operands are converted to decimal, whether getNumberFromString gave an int,
+            // Both operands are converted to decimal, whether getNumberFromValue gave an int,
             // a double or a decimal; a null operand counts as zero.
             result = Convert.ToDecimal(left) + Convert.ToDecimal(right);
             break;
@@ -116,7 +116,7 @@ namespace LawOfficeUserInterface.Common
             break;
         }
         if (result is decimal)
-          result = Math.Round((decimal)result, (int)_decimalSize);
+          result = Math.Round((decimal)result, _decimalSize);
 
         base.GridEX.GetRow().Cells[this.Index].Value = result;
         ((GridJanusAdvanced)this.GridEX).OnGridJanusUpdateCalculateCell(base.GridEX.GetRow().Cells[this.Index], result);
@@ -128,7 +128,7 @@ namespace LawOfficeUserInterface.Common
     /// Converts a cell value to a number, giving time values as minutes; returns null when nothing
     /// fits.
     /// </summary>
-    private object getNumberFromString(object value) 
+    private object getNumberFromValue(object value) 
     {
       if (value == null)
         return value;
@@ -145,10 +145,10 @@ namespace LawOfficeUserInterface.Common
 
         // A DateTime counts as its whole ticks since year 1, in minutes.
         if (value.GetType() == typeof(DateTime))
-          return (double)(new TimeSpan(((DateTime)value).Ticks)).TotalMinutes;
+          return new TimeSpan(((DateTime)value).Ticks).TotalMinutes;
 
         if (value.GetType() == typeof(TimeSpan))
-          return (double)((TimeSpan)value).TotalMinutes;
+          return ((TimeSpan)value).TotalMinutes;
 
         object vlrdecimal;
         object vlrint;

@@ -33,20 +33,20 @@ namespace LawOfficeUserInterface.Common
       consoleBuffer.Remove(0, consoleBuffer.Length);
       int length = lineSize == Int32.MinValue ? 80 : lineSize;
       consoleBuffer.Append(firstLinePrefix);
-      int remainingLength = consoleBuffer.Length;
+      int currentLineLength = consoleBuffer.Length;
       foreach (string word in message.Split(' '))
       {
         // When a word contains a line break, the count restarts from the part after it.
         int position = word.IndexOf("\r\n");
         //Caso caiba na linha
-        if (remainingLength + word.Length < length)
+        if (currentLineLength + word.Length < length)
         {
           consoleBuffer.Append(word);
           consoleBuffer.Append(' ');
           if (position > -1)
-            remainingLength = (word.Length - position);
+            currentLineLength = (word.Length - position);
           else
-            remainingLength = remainingLength + word.Length + 1;
+            currentLineLength = currentLineLength + word.Length + 1;
         }
         else
         {
@@ -59,9 +59,9 @@ namespace LawOfficeUserInterface.Common
           consoleBuffer.Append(word);
           consoleBuffer.Append(' ');
           if (position > -1)
-            remainingLength = normalLinePrefix.Length + (word.Length - position);
+            currentLineLength = normalLinePrefix.Length + (word.Length - position);
           else
-            remainingLength = normalLinePrefix.Length + word.Length + 1;
+            currentLineLength = normalLinePrefix.Length + word.Length + 1;
         }
       }
       return consoleBuffer.ToString();

@@ -1102,18 +1102,18 @@ namespace LawOfficeUserInterface.Common
 		}
 
 		/// <summary>
-		/// The parameter is true when the value is invalid, despite its name. The icon is set on
+		/// hasError is true when the value is invalid. The icon is set on
 		/// Parent, not the grid, and nothing happens without a parent. An empty string clears the
 		/// error.
 		/// </summary>
-		private void SetError(bool isValid)
+		private void SetError(bool hasError)
 		{
 			if (Parent == null)
 			{
 				return;
 			}
 			string sError = "";
-			if (isValid)
+			if (hasError)
 			{
 				sError = _errorMessage;
 				_errorProvider.Icon = _icon;
@@ -1407,14 +1407,14 @@ namespace LawOfficeUserInterface.Common
 			}
 		}
 
-		private static string getInfoFromCells(GridEXCellCollection col)
+		private static string getInfoFromCells(GridEXCellCollection cells)
 		{
 			string info = "{";
-			if (col.Count > 0)
+			if (cells.Count > 0)
 			{
-				for (int i = 0; i < col.Count; i++)
+				for (int i = 0; i < cells.Count; i++)
 				{
-					GridEXCell cell = col[i];
+					GridEXCell cell = cells[i];
 					// The cell's column must not be null here, or reading Key throws.
 					info += String.Format("\r\n\tkey:{0}, index: {1}, text: {2}, value: {3}",
 										  cell.Column.Key, cell.Column.Index, cell.Text, cell.Value);

@@ -330,12 +330,12 @@ namespace LawOfficeUserInterface.Common
         {
             // The height is read before the rules run, so TotalGridResize fires only when applying
             // the rules changed GridTotalHeight.
-            int gridHidden = GridTotalHeight;
+            int previousHeight = GridTotalHeight;
             foreach (TotalRule rule in _TotalRules)
             {
                 rule.ApplyRule();
             }
-            if (gridHidden != GridTotalHeight && TotalGridResize != null)
+            if (previousHeight != GridTotalHeight && TotalGridResize != null)
                 TotalGridResize(this, EventArgs.Empty);
         }
 

@@ -23,7 +23,7 @@ namespace LawOfficeUserInterface.Common
     /// </summary>
     public class TotalRule : System.ComponentModel.IComponent, IDisposable
     {
-        private ISite   _curISBNSite;
+        private ISite   _site;
 
         public event System.EventHandler Disposed;
 
@@ -44,8 +44,8 @@ namespace LawOfficeUserInterface.Common
         [Browsable(false)]
         public virtual ISite Site
         {
-            set { _curISBNSite = value;}
-            get { return _curISBNSite;}
+            set { _site = value;}
+            get { return _site;}
         }
 
         private BottomTotalRowForJanus _totalGrid;
@@ -217,9 +217,9 @@ namespace LawOfficeUserInterface.Common
                         // Both property lookups use the type of the first element, so every
                         // element of the array must share that type and the first element must not
                         // be null.
-                        Type tTrack = vet.GetValue(0).GetType();
-                        PropertyInfo p1 = tTrack.GetProperty(propertyKey); 
-                        PropertyInfo p2 = tTrack.GetProperty(propertyValue);
+                        Type itemType = vet.GetValue(0).GetType();
+                        PropertyInfo p1 = itemType.GetProperty(propertyKey); 
+                        PropertyInfo p2 = itemType.GetProperty(propertyValue);
                         for (int i = 0; i < vet.Length; i++)
                         {
                             object k = p1.GetValue(vet.GetValue(i), null);
@@ -340,8 +340,8 @@ namespace LawOfficeUserInterface.Common
             lbl.Text = (string)_totalGrid.GridTotalRow.GetRows()[0].Cells[_TargetColumnKey].Value;
             
             // 17 pixels of the column width are reserved for cell margins before comparing.
-            int heightMargins = 17;
-            int width = _totalGrid.GridTotalRow.RootTable.Columns[_TargetColumnKey].Width - heightMargins;
+            int cellMargins = 17;
+            int width = _totalGrid.GridTotalRow.RootTable.Columns[_TargetColumnKey].Width - cellMargins;
 
             decimal FontSize = (decimal)8.25; 
             if (lbl.Width >= width)

@@ -256,7 +256,6 @@ namespace LawOfficeUserInterface.Common
             if (_ConditionParameter == null || _totalValue == null)
                 return false;
 
-            Type type = _totalValue.GetType();
             if (_totalValue is decimal)
             {
                 try	
@@ -289,8 +288,7 @@ namespace LawOfficeUserInterface.Common
             {
                 // The designer text "\\n" becomes a real line break. The value must not be null
                 // because Replace is called on it.
-                string s = value.Replace(@"\\n", "\n");
-                _FormatString = s;
+                _FormatString = value.Replace(@"\\n", "\n");
             }        
         }
 
@@ -349,7 +347,7 @@ namespace LawOfficeUserInterface.Common
                 // The font shrinks in proportion to how far the text overflows, with a floor of
                 // 6.5. For example, a column 117 wide gives width 100; a label 120 wide gives 8.25
                 // × 106 / 120 = 7.29, while a label 160 wide gives 5.47, which is raised to 6.5.
-                float value = (float)decimal.Multiply(FontSize, decimal.Divide((decimal)(width + 6), lbl.Width));
+                float value = (float)decimal.Multiply(FontSize, decimal.Divide(width + 6, lbl.Width));
                 if (value < 6.5f)
                     value = 6.5f;
 

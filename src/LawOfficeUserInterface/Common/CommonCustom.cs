@@ -23,7 +23,7 @@ namespace LawOfficeUserInterface.Common
     /// </summary>
     public class TotalRule : System.ComponentModel.IComponent, IDisposable
     {
-        private ISite   _curISBNSite;
+        private ISite   _site;
 
         public event System.EventHandler Disposed;
 
@@ -44,8 +44,8 @@ namespace LawOfficeUserInterface.Common
         [Browsable(false)]
         public virtual ISite Site
         {
-            set { _curISBNSite = value;}
-            get { return _curISBNSite;}
+            set { _site = value;}
+            get { return _site;}
         }
 
         private BottomTotalRowForJanus _totalGrid;
@@ -217,9 +217,9 @@ namespace LawOfficeUserInterface.Common
                         // Both property lookups use the type of the first element, so every
                         // element of the array must share that type and the first element must not
                         // be null.
-                        Type tTrack = vet.GetValue(0).GetType();
-                        PropertyInfo p1 = tTrack.GetProperty(propertyKey); 
-                        PropertyInfo p2 = tTrack.GetProperty(propertyValue);
+                        Type itemType = vet.GetValue(0).GetType();
+                        PropertyInfo p1 = itemType.GetProperty(propertyKey); 
+                        PropertyInfo p2 = itemType.GetProperty(propertyValue);
                         for (int i = 0; i < vet.Length; i++)
                         {
                             object k = p1.GetValue(vet.GetValue(i), null);
@@ -256,7 +256,6 @@ namespace LawOfficeUserInterface.Common
             if (_ConditionParameter == null || _totalValue == null)
                 return false;
 
-            Type type = _totalValue.GetType();
             if (_totalValue is decimal)
             {
                 try	
@@ -289,8 +288,7 @@ namespace LawOfficeUserInterface.Common
             {
                 // The designer text "\\n" becomes a real line break. The value must not be null
                 // because Replace is called on it.
-                string s = value.Replace(@"\\n", "\n");
-                _FormatString = s;
+                _FormatString = value.Replace(@"\\n", "\n");
             }        
         }
 
@@ -340,8 +338,8 @@ namespace LawOfficeUserInterface.Common
             lbl.Text = (string)_totalGrid.GridTotalRow.GetRows()[0].Cells[_TargetColumnKey].Value;
             
             // 17 pixels of the column width are reserved for cell margins before comparing.
-            int heightMargins = 17;
-            int width = _totalGrid.GridTotalRow.RootTable.Columns[_TargetColumnKey].Width - heightMargins;
+            int cellMargins = 17;
+            int width = _totalGrid.GridTotalRow.RootTable.Columns[_TargetColumnKey].Width - cellMargins;
 
             decimal FontSize = (decimal)8.25; 
             if (lbl.Width >= width)
@@ -349,7 +347,7 @@ namespace LawOfficeUserInterface.Common
                 // The font shrinks in proportion to how far the text overflows, with a floor of
                 // 6.5. For example, a column 117 wide gives width 100; a label 120 wide gives 8.25
                 // × 106 / 120 = 7.29, while a label 160 wide gives 5.47, which is raised to 6.5.
-                float value = (float)decimal.Multiply(FontSize, decimal.Divide((decimal)(width + 6), lbl.Width));
+                float value = (float)decimal.Multiply(FontSize, decimal.Divide(width + 6, lbl.Width));
                 if (value < 6.5f)
                     value = 6.5f;
 

@@ -114,10 +114,10 @@ namespace LawOfficeUserInterface
 
                 // Only a real change in the rounded total re-splits the percentages; setting the
                 // same value keeps percentages the user typed.
-                var chang = _valorInteiro != decimal.Round(value, 2);//Valor Antigo Diferente Valor Novo
+                var mudou = _valorInteiro != decimal.Round(value, 2);//Valor Antigo Diferente Valor Novo
 
                 _valorInteiro = decimal.Round(value, 2);
-                if (DividirPercentual && chang)
+                if (DividirPercentual && mudou)
                     DividirValorIgualmente();
                 // Runs even when the total is unchanged, so the value cells are always rebuilt
                 // from the current percentages.
@@ -495,16 +495,16 @@ namespace LawOfficeUserInterface
         /// <summary>
         /// Realiza o ajuste do valor quando uma entrada for inserida ajustar os lados.Ex: 90,80, ao inserir novos valores ele path de trás para frente adicionando espaço.
         /// </summary>
-        /// <param name="Text">Texto de entrada.</param>
+        /// <param name="texto">Texto de entrada.</param>
         /// <param name="InputFit">Quantidade de espaços que deverão acompanhar o valor.</param>
-        private string RetornaAjustaString(string Text, int InputFit)
+        private string RetornaAjustaString(string texto, int InputFit)
         {
             // Assumes at least four characters; a shorter text throws on the index.
-            if (Text[Text.Length - 1] == ' ' || Text[Text.Length - 2] == ',')
+            if (texto[texto.Length - 1] == ' ' || texto[texto.Length - 2] == ',')
             {
                 // Right-aligned typing: the digits shift and the comma is put back two places from
                 // the end, so "9080" reads "90,80".
-                string t = Text.TrimEnd();
+                string t = texto.TrimEnd();
                 if (t.Length < InputFit)
                     t = " " + t;
 
@@ -520,9 +520,9 @@ namespace LawOfficeUserInterface
 
                 return t;
             }
-            else if (Text[Text.Length - 4] == ',')
+            else if (texto[texto.Length - 4] == ',')
             {
-                string t = Text.Replace(",", "");
+                string t = texto.Replace(",", "");
                 t = t.Insert(t.Length - 2, ",");
 
                 // Drops the leading character so the text never grows past the mask width.
@@ -532,7 +532,7 @@ namespace LawOfficeUserInterface
                 return t;
             }
 
-            return Text;
+            return texto;
         }
 
         /// <summary>
@@ -654,19 +654,19 @@ namespace LawOfficeUserInterface
             if (this.EditMode == EditMode.EditOn && EditTextBox != null)
             {
                 Janus.Windows.GridEX.GridEXColumn c = this.CurrentColumn;
-                int m = 0;
+                int posicoes = 0;
                 decimal maxValor = 0;
                 if (c.Key == this._keyv)
                 {
                     maxValor = MaxEntradaValor();
                     // Mask length minus one for the leading "!" gives the number of input
                     // positions.
-                    m = c.InputMask.Length - 1;
+                    posicoes = c.InputMask.Length - 1;
                 }
                 else if (c.Key == this._keyp)
                 {
                     maxValor = MaxEntradaPorcentagem();
-                    m = c.InputMask.Length - 1;
+                    posicoes = c.InputMask.Length - 1;
                 }
                 else
                     return;
@@ -683,29 +683,29 @@ namespace LawOfficeUserInterface
                         string temp = EditTextBox.Text.Remove(EditTextBox.Text.Length - 1, 1);
                         EditTextBox.Text = temp + " ";
 
-                        AjustaString(m);
+                        AjustaString(posicoes);
                         AjustaOutraColuna();
                         AtualizaRestante();
                     }
                     e.Handled = true;
                     return;
                 }
-                else if (EditTextBox.Text.Trim().Length < m && e.KeyChar >= 48 && e.KeyChar <= 57)
+                else if (EditTextBox.Text.Trim().Length < posicoes && e.KeyChar >= 48 && e.KeyChar <= 57)
                 {
                     string t = this.EditTextBox.Text + e.KeyChar.ToString();
                     // Drops a leading zero so "0,05" followed by 1 becomes "0,51" rather than
                     // growing.
                     if (t.Trim().StartsWith("0"))
                     {
-                        int m1 = t.IndexOf('0');
-                        t = t.Remove(m1, 1);
-                        if ((m1 - 1) < 0)
+                        int indiceZero = t.IndexOf('0');
+                        t = t.Remove(indiceZero, 1);
+                        if ((indiceZero - 1) < 0)
                             t = t.Insert(0, " ");
                         else
-                            t = t.Insert(m1 - 1, " ");
+                            t = t.Insert(indiceZero - 1, " ");
                     }
 
-                    t = RetornaAjustaString(t, m);
+                    t = RetornaAjustaString(t, posicoes);
 
                     // The typed digit is rejected unless it stays within the remaining amount or
                     // overflow is allowed.
@@ -755,7 +755,7 @@ namespace LawOfficeUserInterface
                 Janus.Windows.GridEX.GridEXColumn c = this.CurrentColumn;
                 if (c.Key == this._keyp || c.Key == this._keyv)
                 {
-                    int m = c.InputMask.Length - 1;
+                    int posicoes = c.InputMask.Length - 1;
 
                     // Strips grouping dots, padding spaces and the "%" sign so the text fits the
                     // mask's digit-only layout.
@@ -765,8 +765,8 @@ namespace LawOfficeUserInterface
                         EditTextBox.Text = this.EditTextBox.Text.Replace(_simbPerc, "");
 
                     // Pads on the left to the mask width so digits fill from the right.
-                    if (EditTextBox.Text.Length < m)
-                        EditTextBox.Text = (new string(' ', (m - EditTextBox.Text.Length))) + EditTextBox.Text;
+                    if (EditTextBox.Text.Length < posicoes)
+                        EditTextBox.Text = (new string(' ', (posicoes - EditTextBox.Text.Length))) + EditTextBox.Text;
 
                     PosicionaCursor();
                 }

@@ -233,10 +233,9 @@ namespace LawOfficeUserInterface
             if (RowCount == 0)
                 return;
 
-            int count = RowCount;
             // Uses full decimal precision: 3 rows give 33.333...% each, displayed as "33.33" while
             // the stored value keeps every digit.
-            decimal valorDivido = decimal.Divide(100, count);
+            decimal valorDivido = decimal.Divide(100, RowCount);
 
             foreach (var linha in this.GetRows())
             {
@@ -675,13 +674,12 @@ namespace LawOfficeUserInterface
 
                 // Backspace (char 8) is handled here so the mask shifts right instead of deleting;
                 // "0,00" is left untouched.
-                if (e.KeyChar == 8)//passar //validar se esta vazio a coluna
+                if (e.KeyChar == (char)Keys.Back)//passar //validar se esta vazio a coluna
                 {
                     if (EditTextBox.Text.Trim() != "0,00")
                     {
                         //remove ultimo caracter e insere um vazio depois ajusta a string para ser colocada na coluna de exibição
-                        string temp = EditTextBox.Text.Remove(EditTextBox.Text.Length - 1, 1);
-                        EditTextBox.Text = temp + " ";
+                        EditTextBox.Text = EditTextBox.Text.Remove(EditTextBox.Text.Length - 1, 1) + " ";
 
                         AjustaString(posicoes);
                         AjustaOutraColuna();

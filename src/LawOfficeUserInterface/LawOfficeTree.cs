@@ -38,7 +38,7 @@ namespace LawOfficeUserInterface
 
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         private static extern int SendMessage(IntPtr hWnd, int wMsg, IntPtr wParam, IntPtr lParam);
-        private const int WM_SCROLL = 0x114;
+        private const int WM_HSCROLL = 0x114;
         private const int WM_VSCROLL = 0x115;
 
         private const int SB_LINEUP = 0;
@@ -48,10 +48,10 @@ namespace LawOfficeUserInterface
         private const int SB_PAGEUP = 2;
         private const int SB_PAGELEFT = 2;
         private const int SB_PAGEDOWN = 3;
-        private const int SB_PAGERIGTH = 3;
-        private const int SB_PAGETOP = 6;
+        private const int SB_PAGERIGHT = 3;
+        private const int SB_TOP = 6;
         private const int SB_LEFT = 6;
-        private const int SB_PAGEBOTTOM = 7;
+        private const int SB_BOTTOM = 7;
         private const int SB_RIGHT = 7;
         private const int SB_ENDSCROLL = 8;
 
@@ -209,14 +209,14 @@ namespace LawOfficeUserInterface
             if (scroll != null)
             {
                 int posicao;
-                int idline;
-                int idmax;
-                int result;
+                int largeChange;
+                int maximo;
+                int minimo;
 
                 posicao = scroll.Value;                
-                idmax = scroll.Maximum;
-                idline = scroll.LargeChange;
-                result = scroll.Minimum;
+                maximo = scroll.Maximum;
+                largeChange = scroll.LargeChange;
+                minimo = scroll.Minimum;
             }
         }
 

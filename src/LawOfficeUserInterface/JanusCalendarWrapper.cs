@@ -83,26 +83,26 @@ namespace LawOfficeUserInterface
                 try
                 {
                     _isSchedule = true;
-                    DateTime[] matters = new DateTime[_schedule.Dates.Count];
+                    DateTime[] dates = new DateTime[_schedule.Dates.Count];
 
                     for (int j = 0; j < _schedule.Dates.Count; j++)
                     {
-                        matters[j] = _schedule.Dates[j];
+                        dates[j] = _schedule.Dates[j];
                     }
 
-                    // Assumes at least one date; an empty schedule makes matters[0] throw.
-                    if (this.DatesRange.Start >= matters[0])
+                    // Assumes at least one date; an empty schedule makes dates[0] throw.
+                    if (this.DatesRange.Start >= dates[0])
                     {
                         // Scrolls the visible months one step when the selection reaches either
                         // edge of the range.
                         this.FirstMonth = this.FirstMonth.AddMonths(-1);
                     }
-                    else if (this.DatesRange.End <= matters[matters.Length - 1])
+                    else if (this.DatesRange.End <= dates[dates.Length - 1])
                     {
                         this.FirstMonth = this.FirstMonth.AddMonths(1);
                     }
 
-                    this.SelectedDates = matters;
+                    this.SelectedDates = dates;
                 }
                 finally
                 {

@@ -56,23 +56,23 @@ namespace LawOfficeUserInterface
 
         public static void ResetDefaultValues(this object _this)
         {
-            Action<object> typeInitializer;
+            Action<object> typeResetter;
 
-            if (!_typesResetters.TryGetValue(_this.GetType(), out typeInitializer))
+            if (!_typesResetters.TryGetValue(_this.GetType(), out typeResetter))
             {
-                typeInitializer = (o) =>
+                typeResetter = (o) =>
                 {
                 };
 
                 PropertyDescriptorCollection collection = TypeDescriptor.GetProperties(_this);
                 foreach (PropertyDescriptor info in collection)
                 {
-                    typeInitializer += (o) => { if (info.CanResetValue(o)) info.ResetValue(o); };
+                    typeResetter += (o) => { if (info.CanResetValue(o)) info.ResetValue(o); };
                 }
-                _typesResetters.Add(_this.GetType(), typeInitializer);
+                _typesResetters.Add(_this.GetType(), typeResetter);
             }
 
-            typeInitializer(_this);
+            typeResetter(_this);
         }
         #endregion
 
@@ -185,7 +185,7 @@ namespace LawOfficeUserInterface
             return Y((Func<IEnumerable<T>, IEnumerable<T>> f) => (items) =>
             {
                 var c = new List<T>(items.Where(predicate));
-                c.AddRange(items.SelectMany<T, T>(i => f((IEnumerable<T>)i.Children)));
+                c.AddRange(items.SelectMany<T, T>(i => f(i.Children)));
                 return c;
             })(source);
         }

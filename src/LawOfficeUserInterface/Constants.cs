@@ -21,7 +21,7 @@ namespace LawOfficeUserInterface
             var servidores = ConfigurationManager.AppSettings.AllKeys
                 .Where(key => key.StartsWith("ServidorRetaguarda"))
                 .OrderBy(key => key)
-                .ToDictionary(key => key, value => ConfigurationManager.AppSettings[value]);
+                .ToDictionary(key => key, key => ConfigurationManager.AppSettings[key]);
 
             servidores.Add("Padrao", C_URLRetaguardaServices);
 

@@ -55,8 +55,7 @@ namespace LawOfficeUserInterface
                     continue;
                 }
 
-                var value = (T)item;
-                yield return value;
+                yield return (T)item;
             }
         }
     }

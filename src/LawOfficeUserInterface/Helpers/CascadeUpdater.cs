@@ -280,14 +280,14 @@ namespace LawOfficeUserInterface.Helpers
             {
                 // Keys are gathered into lists before removal because the dictionaries cannot
                 // change while they are enumerated.
-                List<d<T, KeyValuePair<Control, CascadeItemRelation>[]>> selected = this.
+                List<CascadeTypeKeys<T, KeyValuePair<Control, CascadeItemRelation>[]>> selected = this.
                     Where(where_item => where_item.Value.Keys.Any(w => w.Key == sender))
-                    .Select(s => new d<T, KeyValuePair<Control, CascadeItemRelation>[]>(s.Key, s.Value.Keys.Where(w => w.Key == sender).ToArray())).ToList();
+                    .Select(s => new CascadeTypeKeys<T, KeyValuePair<Control, CascadeItemRelation>[]>(s.Key, s.Value.Keys.Where(w => w.Key == sender).ToArray())).ToList();
 
                 while (selected.Count > 0)
                 {
-                    d<T, KeyValuePair<Control, CascadeItemRelation>[]> item = selected[0];
-                    foreach (var rem_item in item.Controls)
+                    CascadeTypeKeys<T, KeyValuePair<Control, CascadeItemRelation>[]> item = selected[0];
+                    foreach (var rem_item in item.Keys)
                     {
                         if (rem_item.Key == sender)
                         {
@@ -479,10 +479,10 @@ namespace LawOfficeUserInterface.Helpers
         /// <summary>
         /// Makes every public method a silent no-op when T is a struct that is not an enum.
         /// </summary>
-        private static bool CheckIsEnum<T0>()
-            where T0 : struct, IConvertible
+        private static bool CheckIsEnum<TEnum>()
+            where TEnum : struct, IConvertible
         {
-            if (!typeof(T0).IsEnum)
+            if (!typeof(TEnum).IsEnum)
             {
                 return false;
             }

@@ -3,16 +3,16 @@ namespace LawOfficeUserInterface.Helpers
     /// <summary>
     /// Par de um tipo de cascade com os registros de um controle nele (CascadeUpdater.CleanAllBySender).
     /// </summary>
-    internal class d<TCascade, TControls>
+    internal class CascadeTypeKeys<TCascade, TKeys>
     {
-        public d(TCascade cascade, TControls controls)
+        public CascadeTypeKeys(TCascade cascade, TKeys keys)
         {
             Cascade = cascade;
-            Controls = controls;
+            Keys = keys;
         }
 
         public TCascade Cascade { get; private set; }
 
-        public TControls Controls { get; private set; }
+        public TKeys Keys { get; private set; }
     }
 }

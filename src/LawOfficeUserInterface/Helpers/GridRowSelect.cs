@@ -47,7 +47,7 @@ namespace LawOfficeUserInterface.Helpers
                 this._valuePreviousNext = new object[10];
                 // Example: AbsolutePosition 8 gives row 7, then rows 8 to 12 and rows 6 down to 2
                 // are stored.
-                int row = gridControl.GetRow(gridControl.Row).AbsolutePosition - 1, count = gridControl.RowCount, count2 = 0;
+                int row = gridControl.GetRow(gridControl.Row).AbsolutePosition - 1, count = gridControl.RowCount, nextSlot = 0;
 
                 if (row < count)
                 {
@@ -57,7 +57,7 @@ namespace LawOfficeUserInterface.Helpers
                             && (!gridControl.Hierarchical
                             || gridControl.GetRow(i).Table.HierarchyLevel == 0))
                         {
-                            _valuePreviousNext[count2++] = gridControl.GetRow(i).Cells[_columnKey].Value;
+                            _valuePreviousNext[nextSlot++] = gridControl.GetRow(i).Cells[_columnKey].Value;
                         }
                     }
                 }
@@ -70,7 +70,7 @@ namespace LawOfficeUserInterface.Helpers
                             && (!gridControl.Hierarchical
                             || gridControl.GetRow(i).Table.HierarchyLevel == 0))
                         {
-                            _valuePreviousNext[count2++] = gridControl.GetRow(i).Cells[_columnKey].Value;
+                            _valuePreviousNext[nextSlot++] = gridControl.GetRow(i).Cells[_columnKey].Value;
                         }
                     }
                 }

@@ -26,7 +26,7 @@ namespace LawOfficeUserInterface.Helpers
             _timer = new Timer();
             _tela = null;
             _timer.Interval = 300;
-            _timer.Tick += new EventHandler(timer1_Tick);
+            _timer.Tick += new EventHandler(Timer_Tick);
         }
 
         public static void DoIt(int IntervaloMilisegundos, ISelection tela)
@@ -47,7 +47,7 @@ namespace LawOfficeUserInterface.Helpers
         /// Ficará carregando os dados até que a mensagem não seja mudada, garantindo, que caso o usuário mude subitamente para outra mensagem,
         /// sejam carregadas os dados da nova mensagem e não da anterior
         /// </summary>
-        static void timer1_Tick(object sender, EventArgs e)
+        static void Timer_Tick(object sender, EventArgs e)
         {
             ((Timer)sender).Stop();
             // The timer was stopped first so that it fires once per DoIt.

@@ -74,33 +74,33 @@ namespace TORMETO.LawOfficeUserInterfaceAutoUpdater.Helpers
                             }
                             else
                             {
-                                int size1 = 0;
+                                int bytesRead = 0;
                                 byte[] data = new byte[0x80000];
-                                string str = Path.Combine(outputPath, fileName);
-                                if (File.Exists(str))
+                                string filePath = Path.Combine(outputPath, fileName);
+                                if (File.Exists(filePath))
                                 {
-                                    File.Delete(str);
+                                    File.Delete(filePath);
                                 }
-                                if (!Directory.Exists(Path.GetDirectoryName(str)))
+                                if (!Directory.Exists(Path.GetDirectoryName(filePath)))
                                 {
-                                    Directory.CreateDirectory(Path.GetDirectoryName(str));
+                                    Directory.CreateDirectory(Path.GetDirectoryName(filePath));
                                 }
-                                using (FileStream myFileStream = new FileStream(str, FileMode.CreateNew, FileAccess.Write))
+                                using (FileStream myFileStream = new FileStream(filePath, FileMode.CreateNew, FileAccess.Write))
                                 {
                                     do
                                     {
-                                        size1 = ((Stream)inputStream).Read(data, 0, data.Length);
-                                        if (size1 > 0)
+                                        bytesRead = ((Stream)inputStream).Read(data, 0, data.Length);
+                                        if (bytesRead > 0)
                                         {
-                                            myFileStream.Write(data, 0, size1);
+                                            myFileStream.Write(data, 0, bytesRead);
                                             if (ExtractProgressChanged != null)
                                             {
-                                                ExtractProgressChanged(this, new System.ComponentModel.ProgressChangedEventArgs((int)((mySize + size1) * 100 / Math.Max(size, mySize + size1)), str));
+                                                ExtractProgressChanged(this, new System.ComponentModel.ProgressChangedEventArgs((int)((mySize + bytesRead) * 100 / Math.Max(size, mySize + bytesRead)), filePath));
                                             }
                                         }
-                                        mySize += size1;
+                                        mySize += bytesRead;
                                     }
-                                    while (size1 > 0);
+                                    while (bytesRead > 0);
                                 }
                             }
                         }

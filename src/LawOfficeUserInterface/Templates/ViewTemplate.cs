@@ -335,21 +335,21 @@ namespace LawOfficeUserInterface.Templates
                     uiPanCharFilterContainer.Controls.Add(btn);
                     btn.Click += new EventHandler(btnCharFinder_Click);
 
-                    // Despite its name, this value is the x offset of the button. It is 2 pixels
-                    // less when the list and filter are tiled vertically.
-                    int mtop = 0;
+                    // The x offset of the button. It is 2 pixels less when the list and preview are
+                    // tiled vertically.
+                    int buttonLeft = 0;
                     if (uiPanViewPreviewTemplate.GroupStyle == PanelGroupStyle.HorizontalTiles)
                     {
-                        mtop = this.bMargin;
+                        buttonLeft = this.bMargin;
                     }
                     else
                     {
-                        mtop = this.bMargin - 2;
+                        buttonLeft = this.bMargin - 2;
                     }
                     
 
                     btn.Size = new Size(this.bWidth, this.bHeight);
-                    btn.Location = new Point(mtop, this.bMargin + (i * (this.bHeight + this.bMargin)));
+                    btn.Location = new Point(buttonLeft, this.bMargin + (i * (this.bHeight + this.bMargin)));
 
                     if (i > 0)
                     {

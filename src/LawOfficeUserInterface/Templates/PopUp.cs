@@ -163,7 +163,6 @@ namespace LawOfficeUserInterface.Templates
 
         static private void popForm_Closed(object sender, EventArgs e)
         {
-            Form form = (Form)sender;
         }
 
         /// <summary>

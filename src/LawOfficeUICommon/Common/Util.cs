@@ -332,17 +332,17 @@ namespace LawOfficeUICommon.Common
             DateTime[] returnDate = new DateTime[2];
             // This is the last month of the quarter. May gives ceil(5/3)*3 = 6, so the result is
             // [1 Apr, 30 Jun].
-            int quarterNumber = (int)Math.Ceiling((double)dtmValue.Month / 3) * 3;
+            int lastMonthOfQuarter = (int)Math.Ceiling((double)dtmValue.Month / 3) * 3;
 
             // Primeiro dia do trimestre.
-            int firstMonth = quarterNumber - 2;
+            int firstMonth = lastMonthOfQuarter - 2;
             // Último dia do trimestre.
-            int daysToEom = DateTime.DaysInMonth(dtmValue.Year, quarterNumber);
+            int daysToEom = DateTime.DaysInMonth(dtmValue.Year, lastMonthOfQuarter);
 
             // Montando o retorno.
             returnDate[0] = new DateTime(dtmValue.Year, firstMonth, 1);
             // Both dates are at midnight. The end value is the start of the last day, not its end.
-            returnDate[1] = new DateTime(dtmValue.Year, quarterNumber, daysToEom);
+            returnDate[1] = new DateTime(dtmValue.Year, lastMonthOfQuarter, daysToEom);
 
             return returnDate;
         }
@@ -436,12 +436,12 @@ namespace LawOfficeUICommon.Common
             {
                 // Only name resolution is tested; no connection to the host is opened. The call
                 // blocks until resolution finishes or fails.
-                System.Net.IPHostEntry o = System.Net.Dns.Resolve("www.connectivity-check.example");
-                int c = 0;
-                foreach(System.Net.IPAddress itmI in o.AddressList){ c++; }
+                System.Net.IPHostEntry hostEntry = System.Net.Dns.Resolve("www.connectivity-check.example");
+                int addressCount = 0;
+                foreach(System.Net.IPAddress address in hostEntry.AddressList){ addressCount++; }
 
                 // Any resolution error is reported as false.
-                return (c > 0) ? true : false;
+                return (addressCount > 0) ? true : false;
             }
             catch (System.Exception)
             {

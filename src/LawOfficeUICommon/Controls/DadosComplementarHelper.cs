@@ -190,7 +190,7 @@ namespace LawOfficeUICommon.Controls
             MItemDadoComplementar item = null;
             // Swaps the stored code for its display text so the read-only label shows the text. If
             // no item matches, the raw stored value is shown.
-            foreach (MItemDadoComplementar item2 in ((MParamDadoComplementar)param).Items)
+            foreach (MItemDadoComplementar item2 in param.Items)
             {
                 if (item2.dsValor != null && item2.dsValor.Equals(text))
                 {
@@ -234,7 +234,7 @@ namespace LawOfficeUICommon.Controls
 
         public BindListObject[] CarregaDataSourceComboBox(MParamValorDadoComplementar param)
         {
-            return BindCastHelper.FormatDataSource(((MParamDadoComplementar)param).Items, "dsValor", "dsTexto", "<Selecione>", MessageType.MENSAGEM_DEFAULT, ValidationTypeEnum.DESCRITIVO, 0);
+            return BindCastHelper.FormatDataSource(param.Items, "dsValor", "dsTexto", "<Selecione>", MessageType.MENSAGEM_DEFAULT, ValidationTypeEnum.DESCRITIVO, 0);
         }
 
         public Control criaDataHora(Graphics g, Font f, string name, MProcessoValorDadoComplementar[] values, bool readOnly, bool required)

@@ -241,19 +241,19 @@ namespace GrapeCity.ActiveAnalysis.Samples.Controls
                     }
                     else
                     {
-                        Converter<CornerCurveMode, int> riXDim = (mode) =>
+                        Converter<CornerCurveMode, int> cornerDiameter = (mode) =>
                         {
                             return ((_curveMode & mode) != CornerCurveMode.None) ?
                                 adjustedCurvature * 2 : 1;
                         };
 
-                        int iXDim = riXDim(CornerCurveMode.TopRight);
+                        int iXDim = cornerDiameter(CornerCurveMode.TopRight);
                         gp.AddArc(rect.Right - iXDim, rect.Y, iXDim, iXDim, 270, 90);
-                        iXDim = riXDim(CornerCurveMode.BottomRight);
+                        iXDim = cornerDiameter(CornerCurveMode.BottomRight);
                         gp.AddArc(rect.Right - iXDim, rect.Bottom - iXDim, iXDim, iXDim, 0, 90);
-                        iXDim = riXDim(CornerCurveMode.BottomLeft);
+                        iXDim = cornerDiameter(CornerCurveMode.BottomLeft);
                         gp.AddArc(rect.X, rect.Bottom - iXDim, iXDim, iXDim, 90, 90);
-                        iXDim = riXDim(CornerCurveMode.TopLeft);
+                        iXDim = cornerDiameter(CornerCurveMode.TopLeft);
                         gp.AddArc(rect.X, rect.Y, iXDim, iXDim, 180, 90);
 
                         gp.CloseFigure();

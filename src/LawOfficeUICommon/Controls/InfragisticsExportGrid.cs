@@ -157,10 +157,10 @@ namespace LawOfficeUICommon.Controls
 
         private void InitializeForm()
         {
-            LoadFlightsData();
+            LoadSampleData();
         }
 
-        private void LoadFlightsData()
+        private void LoadSampleData()
         {
             // Create a new dataset.
             DataSet dataSet = CreateDataSet();
